@@ -1,0 +1,30 @@
+using SH;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Loader scene: works out the current level and loads its weather scene asynchronously.
+/// </summary>
+public class LoadGame : MonoBehaviour
+{
+    string levelName;
+    
+    void Start ()
+    {
+        // Life-request polling is switched off during gameplay; LoadLobby turns it back on.
+        SHLifeRequest.Instance.enabled = false;
+
+        // Ten levels per stage, e.g. stage 2, level 3 gives 23.
+        GameManager.curLevelID = SHDataShare.Instance.stageIndex*10+SHDataShare.Instance.levelIndex;
+        
+        levelName = "Weather" + PSConstant.allLevelsGID[GameManager.curLevelID];
+
+        StartCoroutine(StartLoadGame());
+    }
+    
+    IEnumerator StartLoadGame()
+    {        
+        AsyncOperation asyncOp = Application.LoadLevelAsync(levelName);
+        yield return asyncOp;
+    }
+}

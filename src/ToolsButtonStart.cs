@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ToolsButtonStart : MonoBehaviour {
+    private void OnClick() {
+        if (!Application.isLoadingLevel) {
+            Application.LoadLevelAsync("LoadGame");
+        }
+    }
+}
