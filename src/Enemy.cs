@@ -91,7 +91,7 @@ public class Enemy : MonoBehaviour
         // init rockStatus
         isRock = ed.rockRate > Random.value;
 
-        if (ed.pathType == PathType.Circle)
+        if (ed.pathType == PathType.O)
         {
             bool isClose = true;
             Vector3 spawnPos = m_transform.position;
@@ -341,7 +341,7 @@ public class Enemy : MonoBehaviour
                 Vector3 pos = (Vector3)cutInPoints[cutInID];
 
                 rockStatus = RockStatus.beginRock;
-                radarStatus = ed.pathType == PathType.Circle ? RadarStatus.yellow : RadarStatus.red;
+                radarStatus = ed.pathType == PathType.O ? RadarStatus.yellow : RadarStatus.red;
                 fly(oldPos, pos);
             }
             else if (detailPoints.Count > 0)
@@ -356,7 +356,7 @@ public class Enemy : MonoBehaviour
                 }
                 Vector3 pos = (Vector3)detailPoints[detailID];
 
-                if (ed.pathType == PathType.Circle)
+                if (ed.pathType == PathType.O)
                 {
                     rockStatus = RockStatus.beginRock;
                     radarStatus = RadarStatus.yellow;
@@ -557,7 +557,7 @@ public class Enemy : MonoBehaviour
             GameManager.Instance.totalKilled++;
             // Kill-count and timed levels count every kill; other levels count only the target
             // type.
-            if (GameManager.Instance.levelInfo.levelType == LevelType.KillNum
+            if (GameManager.Instance.levelInfo.levelType == LevelType.Total
                 || GameManager.Instance.levelInfo.levelType == LevelType.TimeTotal)
             {
                 GameManager.Instance.curKilled += 1;

@@ -2,11 +2,6 @@ using SH;
 using UnityEngine;
 
 /// <summary>
-/// Signature for listeners notified after a cell's check state is toggled by a click.
-/// </summary>
-public delegate void FBCellCheckStateChanged();
-
-/// <summary>
 /// One friend row in a lives message list: a check toggle plus a cached or downloaded profile
 /// picture.
 /// </summary>

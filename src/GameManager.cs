@@ -242,14 +242,14 @@ public class GameManager : MonoBehaviour
 					{
 						if(eCS.ed.enemyGID == levelInfo.needKillTarget.targetGID)
 						{
-							eCS.enemyPoint.GetComponent<UISprite>().spriteName = (eCS.radarStatus == RadarStatus.Normal)?
+							eCS.enemyPoint.GetComponent<UISprite>().spriteName = (eCS.radarStatus == RadarStatus.yellow)?
 								"frame_12_5":"frame_12_4";
 							// Target enemies keep the triangle sprite. The continue skips the
 							// generic dot sprite below.
 							continue;
 						}
 					}
-					eCS.enemyPoint.GetComponent<UISprite>().spriteName = (eCS.radarStatus == RadarStatus.Normal)?
+					eCS.enemyPoint.GetComponent<UISprite>().spriteName = (eCS.radarStatus == RadarStatus.yellow)?
 						"frame_12_2":"frame_12_3";
 				}
 			}

@@ -1,13 +1,6 @@
 using UnityEngine;
 using SH;
 
-public enum ToolsSequences
-{
-    BuyReapire,
-    StartGame,
-    Finished
-}
-
 /// <summary>
 /// Tools tutorial state; popUps is indexed by the ToolsSequences value, so array order must match
 /// the enum order.

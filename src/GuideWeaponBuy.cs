@@ -84,11 +84,11 @@ public class GuideWeaponBuy : MonoBehaviour
             SHUserGame localInfo = SHDataShare.Instance.rcvLogin.game;
             // Price is in coins or gems depending on PriceType; an unaffordable click does
             // nothing.
-            if ((PSPriceType.Coin == initScript.Gun.PriceType && localInfo.Coins >= initScript.Gun.moneyPrice) ||
+            if ((PSPriceType.Money == initScript.Gun.PriceType && localInfo.Coins >= initScript.Gun.moneyPrice) ||
                 (PSPriceType.Gold == initScript.Gun.PriceType && localInfo.Gems >= initScript.Gun.goldPrice))
             {
                 SHUtility.AddTheGun(initScript.Gun);
-                if (PSPriceType.Coin == initScript.Gun.PriceType)
+                if (PSPriceType.Money == initScript.Gun.PriceType)
                 {
                     SHDataShare.Instance.rcvLogin.game.Coins -= (UInt64)initScript.Gun.moneyPrice;
                 }

@@ -39,11 +39,11 @@ public class GuideWeaponUpgrade : MonoBehaviour
         PSPriceType priceType = propertyScript.weaponScript.Gun.PriceType;
 
         // The cost is compared against coins or gems according to the gun's price type.
-        if (PSPriceType.Coin == priceType && localInfo.Coins >= cost ||
+        if (PSPriceType.Money == priceType && localInfo.Coins >= cost ||
             PSPriceType.Gold == priceType && localInfo.Gems >= cost)
         {
             propertyScript.UpgradeToNextLevel();
-            if (PSPriceType.Coin == priceType)
+            if (PSPriceType.Money == priceType)
             {
                 SHDataShare.Instance.rcvLogin.game.Coins -= (UInt64)cost;
             }

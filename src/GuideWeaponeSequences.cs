@@ -1,16 +1,5 @@
 using UnityEngine;
 
-public enum WeaponeSequences
-{
-    Recommented,
-    BuyShortGun,
-    BuyLongGun,
-    UpgradeCD,
-    GoNext,
-    Finished
-
-}
-
 /// <summary>
 /// Weapon tutorial state; popUps is indexed by the WeaponeSequences value, so array order must
 /// match the enum order.

@@ -106,7 +106,7 @@ public class GunInfo
 	{
 		get
 		{
-			return moneyPrice>0? PSPriceType.money : PSPriceType.gold;
+			return moneyPrice>0? PSPriceType.Money : PSPriceType.Gold;
 		}
 	}
 	

@@ -1,13 +1,5 @@
 using UnityEngine;
 
-public enum SHDigitalType
-{
-    time,
-    common
-}
-
-public delegate void AnimaionDidFinished(SHAnimationDigital animationDigital);
-
 /// <summary>
 /// Counts a label up from 0 to value over duration after delay, then fires animationEvent.
 /// </summary>

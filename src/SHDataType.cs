@@ -3,7 +3,7 @@ using UnityEngine;
 //MARK: received from remote http server.
 public class SHRcv {
 	public string message;
-	public SHStatus status = SHStatus.statusInvalid;
+	public SHStatus status = SHStatus.statusFailed;
 }
 
 public class SHRcvLogin : SHRcv {
@@ -24,7 +24,7 @@ public class SHRcvLogin : SHRcv {
 }
 
 public class SHRcvIapVerify : SHRcv {
-	public SHTypeIapVerify result = SHTypeIapVerify.iapVerifyFail;
+	public SHTypeIapVerify result = SHTypeIapVerify.iapError;
 }
 
 public class SHRcvFacebookBind : SHRcv {

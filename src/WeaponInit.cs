@@ -72,7 +72,7 @@ public class WeaponInit : MonoBehaviour
 			Destroy(weaponCostLabel);
 		}
 		else {
-			currencyIcon.spriteName = Gun.PriceType == PSPriceType.Coins ? moneyIcon : goldIcon;		
+			currencyIcon.spriteName = Gun.PriceType == PSPriceType.Money ? moneyIcon : goldIcon;		
 			weaponCostLabel.text = SHFormatter.CurrencyFormat((long)Gun.Price, costLabelLength);
 		}
 		// -1 when nothing is saved, which no gun ID matches.

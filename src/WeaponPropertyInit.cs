@@ -51,7 +51,7 @@ public class WeaponPropertyInit : MonoBehaviour
 	void Start()
 	{
 		GunInfo info = weaponScript.Gun;
-		currencyIcon.spriteName = info.PriceType == PSPriceType.Coins ? moneyIcon : goldIcon;
+		currencyIcon.spriteName = info.PriceType == PSPriceType.Money ? moneyIcon : goldIcon;
 		UpdateLevelUI();					
 		int equippedLevel = 0;
 		int recommendLevel = 0;
@@ -119,7 +119,7 @@ public class WeaponPropertyInit : MonoBehaviour
 		// Enabled only if another level exists and the currency matching the price type covers the
 		// cost. Gold prices are checked against Gems.
 		if ((level + 1) < levelList.Count && 
-			((info.PriceType == PSPriceType.Coins && SHDataShare.Instance.rcvLogin.game.Coins >= cost) ||
+			((info.PriceType == PSPriceType.Money && SHDataShare.Instance.rcvLogin.game.Coins >= cost) ||
 			 (info.PriceType == PSPriceType.Gold && SHDataShare.Instance.rcvLogin.game.Gems >= cost))) {
 			upgradeButton.isEnabled = true;
 		}
