@@ -89,7 +89,7 @@ public class FBMessage : MonoBehaviour
 		if (null != friends && friends.Length > maxCells)
 		{
 			for (int index = 0; index < maxCells; ++index) {
-				int value = UnityEngine.Random.Range (index, friends.Length - 1);
+				int value = UnityEngine.Random.Range (index, friends.Length);
 				if (value != index) {
 					SHUserGame user = friends [index];
 					friends [index] = friends [value];

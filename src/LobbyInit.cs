@@ -9,7 +9,7 @@ using UnityEngine;
 public class LobbyInit : MonoBehaviour
 {
     private bool isChecked = false;
-    private FBMessageType type = FBMessageType.send;
+    private FBMessageType type = FBMessageType.ask;
 
     /// <summary>
     /// Runs once, in the first Update rather than Start.
@@ -39,8 +39,8 @@ public class LobbyInit : MonoBehaviour
 
     void LifeRequestsArrivedCallback()
     {
-        // Arriving requests are handled only after the first check has run.
-        if (isChecked) CheckMsgData();
+        // Arriving requests are handled only after the first check has run, from the ask check on.
+        if (isChecked) { type = FBMessageType.ask; CheckMsgData(); }
     }
 
     void PopNextLevel()
@@ -121,7 +121,7 @@ public class LobbyInit : MonoBehaviour
     /// </summary>
     void CheckMsgData()
     {
-        if (FBMessageType.send == type)
+        if (FBMessageType.ask == type)
         {
             if (CheckAskMsg())
             {

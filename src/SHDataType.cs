@@ -106,7 +106,7 @@ public class SHSendLogin : SHSend {
 		// value in both fields.
 		if (!string.IsNullOrEmpty(deviceID)) {
 			macAddress = deviceID;
-		} else if (string.IsNullOrEmpty(macAddress)) {
+		} else if (!string.IsNullOrEmpty(macAddress)) {
 			deviceID = macAddress;
 		}
 		

@@ -41,9 +41,9 @@ public class ShopBarBuy : MonoBehaviour {
 
         if (string.IsNullOrEmpty(error)) {
             if (initScript.item.type == CurrencyType.gold) {
-                SHDataShare.Instance.rcvLogin.game.Coins += initScript.item.value;
-            } else {
                 SHDataShare.Instance.rcvLogin.game.Gems += initScript.item.value;
+            } else {
+                SHDataShare.Instance.rcvLogin.game.Coins += initScript.item.value;
             }
 
             SHDataShare.Instance.SaveGame();

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// One purchase reported by the store, as restoreDidFinished hands them over.
+/// </summary>
+public class DDIAPItem {
+	public string productID;
+	public string receipt;
+	public string orderID;
+}
