@@ -81,8 +81,8 @@ public static class Mission
 			l.skyboxMaterial = sky.material;
 			l.cloudMaterial = clouds.material;
 		}
-		GameObject plane = Go("Plane");
-		plane.transform.position = V(40f, 30f, 120f);
+		GameObject plane = Go("Plane", Go("Flight"));
+		plane.transform.parent.position = V(40f, 30f, 120f);
 		Add<PlaneFlying>(plane);
 		Add<Propeller>("Propeller", plane);
 		Add<CameraControl>("PlaneCamera", null).target = plane.transform;

@@ -50,6 +50,7 @@ public static class Program
 		Engine.ServerBaseUrl = serverUrl;
 		Lobby.Register();
 		Mission.Register();
+		DebugScene.Register();
 		Application.LoadLevel("LoadLobby");
 	}
 
@@ -111,9 +112,11 @@ public static class Program
 		string why = go == null ? "is not found" : !go.activeInHierarchy ? "is inactive" : go.GetComponent<Collider>() == null ? "has no collider"
 			: !Clickable(go) ? "is disabled" : null;
 		if (why != null) { Out("click refused: " + path + " " + why); return; }
-		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		Engine.OnNextFrame(() => {
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		});
 		Engine.Step(1);
 	}
 

@@ -190,7 +190,7 @@ public class GameManager : MonoBehaviour
 		
 		isSoundOn = PlayerPrefs.GetInt("kSoundOn",1) == 0 ? false : true;
 		transform.Find("RainSound").GetComponent<AudioSource>().enabled =
-			isSoundOn && PSConstant.allLevelsGID[curLevelID] == 4 && gameStatus == GameStatus.running;
+			isSoundOn && PSConstant.allLevelsGID[curLevelID] == 4;
 		seaAudio = transform.Find("SeaSound").GetComponent<AudioSource>();
 	}
 	

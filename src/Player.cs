@@ -72,9 +72,7 @@ public class Player : MonoBehaviour {
 		{
 			longGunShoot.shootCD = (float)longGunInfo.shootCD[0].value;
 			longGunShoot.attack = (float)longGunInfo.attack[0].value;
-			// The tutorial long gun takes cooling speed from entry 1, not entry 0 like the other
-			// tutorial stats.
-			longGunShoot.coolSpeed = (float)longGunInfo.coolSpeed[1].value;
+			longGunShoot.coolSpeed = (float)longGunInfo.coolSpeed[0].value;
 			longGunShoot.bulletHot = (float)longGunInfo.bulletHot;
 		}
 		

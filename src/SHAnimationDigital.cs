@@ -76,7 +76,7 @@ public class SHAnimationDigital : MonoBehaviour
     {
         if (pastDuration > duration) pastDuration = duration;
         // E.g. value 100 at 0.6 of a 1.2 s duration shows 50.
-        int val = (int)(value * pastDuration / duration);
+        int val = (int)(value * (double)pastDuration / duration);
         if (SHDigitalType.time == type)
         {
             label.text = SHFormatter.TimeFormat(val);

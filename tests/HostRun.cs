@@ -37,4 +37,38 @@ namespace Tests
 			}
 		}
 	}
+
+	/// <summary>
+	/// A host kept running between commands, for a player who reads the screen before acting.
+	/// </summary>
+	public sealed class HostSession : IDisposable
+	{
+		readonly Process p;
+
+		public HostSession(string dataFolder, string extraArgs = "")
+		{
+			string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
+			p = Process.Start(new ProcessStartInfo("dotnet", "\"" + host + "\" --data \"" + dataFolder + "\" " + extraArgs) {
+				RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = dataFolder,
+			});
+		}
+
+		/// <summary>Runs one command and returns what it printed (a "step 0" marks where it ends).</summary>
+		public string Send(string command)
+		{
+			p.StandardInput.Write(command + "\nstep 0\n");
+			p.StandardInput.Flush();
+			var text = new System.Text.StringBuilder();
+			string line;
+			while ((line = p.StandardOutput.ReadLine()) != null && line != "> step 0") text.AppendLine(line);
+			return text.ToString();
+		}
+
+		public void Dispose()
+		{
+			p.StandardInput.Close();
+			if (!p.WaitForExit(10000)) p.Kill(true);
+			p.Dispose();
+		}
+	}
 }

@@ -21,7 +21,7 @@ public static class NGUITools
 	/// <summary>Logs "[sound] clip" unless the clip is missing or the volume (times soundVolume) is 0.</summary>
 	public static void PlaySound(AudioClip clip, float volume)
 	{
-		if (clip != null && volume * soundVolume > 0.01f) Engine.Output("[sound] " + clip.name);
+		if (clip != null && volume * soundVolume > 0f) Engine.Output?.Invoke("[sound] " + clip.name);
 	}
 
 	public static void SetLayer(GameObject go, int layer)

@@ -58,6 +58,9 @@ namespace UnityEngine
 			prefabs.Remove(path);
 		}
 		public static void PressGui(string text) => guiPending = text;
+		static System.Action eventPending;
+		/// <summary>Runs an input event in the next frame, after the new behaviours' Start and before Update.</summary>
+		public static void OnNextFrame(System.Action e) => eventPending += e;
 		public static IEnumerable<GameObject> Roots() => Live().Where(g => g.transform.parentField == null).ToList();
 		public static IEnumerable<KeyValuePair<string, object>> Prefs() => PlayerPrefs.Entries();
 
@@ -65,7 +68,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in Roots()) DestroyNow(g);
-			all.Clear(); pending.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear();
+			all.Clear(); eventPending = null; pending.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear();
 			destroyQueue.Clear(); delayedDestroy.Clear(); invokes.Clear(); pendingLoad = null; GuiText.Clear();
 			TimeNow = RealTime = 0; Frames = 0; Time.timeScale = 1f; LoadedLevel = -1; LoadedLevelName = "";
 			Loading = QuitRequested = inLoad = false; guiPending = GuiPressed = null; Defer = BuildingTemplate = 0;
@@ -95,6 +98,8 @@ namespace UnityEngine
 					MethodInfo m = FindMethod(b.GetType(), "Start");
 					if (m != null && Call(b, m, null) is IEnumerator e) b.StartCoroutine(e);
 				}
+				System.Action events = eventPending; eventPending = null;
+				events?.Invoke();
 				Pass("Update");
 				RunInvokes();
 				foreach (GameObject g in Live())
