@@ -34,8 +34,8 @@ public static class Program
 			{
 				case "--data": Engine.DataFolder = v; break;
 				case "--server": serverUrl = v; break;
-				case "--device": DeviceSettings.DeviceId = v; break;
-				case "--name": DeviceSettings.DeviceName = v; break;
+				case "--device": DeviceSettings.DeviceId = Engine.DeviceId = v; break;
+				case "--name": DeviceSettings.DeviceName = Engine.DeviceName = v; break;
 				case "--fb-id": DeviceSettings.FacebookId = v; break;
 				case "--shared": DeviceSettings.SharedFolder = v; break;
 				case "--seed": UnityEngine.Random.seed = int.Parse(v, Inv); break;

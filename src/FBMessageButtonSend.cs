@@ -59,7 +59,8 @@ public class FBMessageButtonSend : MonoBehaviour
 		int lastIndex = message.friends.Length > FBMessage.maxCells ? FBMessage.maxCells : message.friends.Length;
 		for (int index = 0; index < lastIndex; ++index)
 		{
-			friendsList.Add(message.friends[index].UID.ToString());
+			// The daily send goes through the Facebook dialog, which takes Facebook ids; the server's gift calls take game UIDs.
+			friendsList.Add((FBMessageType.sendFB == message.type ? message.friends[index].FBUID : message.friends[index].UID).ToString());
 		}
 		
 		//loop through all cells, removing an uid if its not selcted
@@ -71,7 +72,7 @@ public class FBMessageButtonSend : MonoBehaviour
 			if (null != cell && !cell.CheckState)
 			{
 				//delete this cells id from the list
-				friendsList.Remove(cell.user.UID.ToString());
+				friendsList.Remove((FBMessageType.sendFB == message.type ? cell.user.FBUID : cell.user.UID).ToString());
 			}
 		}
 		// statistics information..

@@ -39,8 +39,9 @@ public class LobbyInit : MonoBehaviour
 
     void LifeRequestsArrivedCallback()
     {
-        // Arriving requests are handled only after the first check has run, from the ask check on.
-        if (isChecked) { type = FBMessageType.ask; CheckMsgData(); }
+        // Arriving requests are handled only after the first check has run, from the ask check on, once the chain has
+        // passed its ask and send checks (while their dialog is open, closing it goes on to the rest).
+        if (isChecked && FBMessageType.sendFB == type) { type = FBMessageType.ask; CheckMsgData(); }
     }
 
     void PopNextLevel()

@@ -57,11 +57,13 @@ namespace Tests
 		{
 			B("click ButtonFacebook\nstep 3\n");
 			A("click ButtonFacebook\nstep 3\nclick ButtonAskFriend\nstep 3\n");
-			// B's polling brings A's request. Closed unsent it must not come straight back: next is the
-			// daily send to friends, and after that nothing.
-			string[] s = Shows(B("show Anchor\nclick MissleMessageDlg(Clone)/Close\nstep 2\nclick MissleMessageDlg(Clone)/Close\nstep 2\nshow Anchor\n"));
+			// B's polling brings A's request; closed unsent (then the daily send to friends closed too), it is
+			// shown again at the next lobby visit (as after a mission), and closed there it must not come straight back.
+			string[] s = Shows(B("show Anchor\nclick MissleMessageDlg(Clone)/Close\nstep 2\nclick MissleMessageDlg(Clone)/Close\nstep 2\n"
+				+ "load LoadLobby\nstep 5\nshow Anchor\nclick MissleMessageDlg(Clone)/Close\nstep 2\nshow Anchor\n"));
 			Assert.Contains("Label \"Send an extra missile to Alice\"", s[0]);
-			Assert.DoesNotContain("MissleMessageDlg", s[1]);
+			Assert.Contains("Label \"Send an extra missile to Alice\"", s[1]);
+			Assert.DoesNotContain("MissleMessageDlg", s[2]);
 
 			// Next start: the daily send first, closed; then A's request, sent.
 			s = Shows(B("click MissleMessageDlg(Clone)/Close\nstep 2\nshow Anchor\nclick MissleMessageDlg(Clone)/Send\nstep 3\nshow Anchor\n"));
@@ -82,6 +84,32 @@ namespace Tests
 
 			server.Stop();
 			Assert.Contains("Title \"Network error\"", Shows(A("click ButtonAskFriend\nstep 3\nshow Anchor\n"))[0]);
+		}
+
+		/// <summary>Requests through Facebook go to friends by their Facebook ids: an ask made before connecting signs in
+		/// first; the daily send reaches the friend, and comes once a day.</summary>
+		[Fact]
+		public void FacebookRequestsReachFriends()
+		{
+			B("click ButtonFacebook\nstep 3\n");
+			Assert.Matches("signed in as 111 Alice(.|\n)*sendRequest -> sent to 222\n", A("click ButtonAskFriend\nstep 3\n"));
+			Assert.Contains("/friend/asklife/v1.0 fbuids=[\"222\"]&", Seen());
+			string[] s = Shows(A("show Anchor\nclick MissleMessageDlg(Clone)/Send\nstep 3\nshow Anchor\n"));
+			Assert.Contains("Label \"Send an extra missile to Bob\"", s[0]);
+			Assert.Contains("Message \"Request has been sent\"", s[1]);
+			Assert.DoesNotContain("MissleMessageDlg", Shows(A("show Anchor\n"))[0]);
+			// B gets A's request and gift together: the request first, closed; then the gift.
+			Assert.Contains("Label \"Alice give you an extra missile\"", Shows(B("click MissleMessageDlg(Clone)/Close\nstep 2\nshow Anchor\n"))[0]);
+		}
+
+		/// <summary>A device that reports no id logs in with its MAC address in both fields.</summary>
+		[Fact]
+		public void LoginWithoutADeviceIdSendsTheMac()
+		{
+			HostRun.Run(a, "step 5\nclick ButtonFacebook\nstep 3\n", "--server " + server.Url + " --fb-id 111 --device \"\"");
+			var login = System.Text.RegularExpressions.Regex.Match(Seen(), "/user/login/v1.0 country=[^&]*&deviceid=([^&]*)&mac=([^&]*)&");
+			Assert.NotEqual("", login.Groups[1].Value);
+			Assert.Equal(login.Groups[1].Value, Uri.UnescapeDataString(login.Groups[2].Value));
 		}
 	}
 

@@ -175,14 +175,13 @@ namespace com.cocos2d.fendetec.template
 				friends = friends.Select(f => new { id = f[0], name = f[1] }) }));
 		}
 
-		/// <summary>The request dialog: sent to the friends given in to (a JSON array), or to every friend when to is empty.</summary>
+		/// <summary>The request dialog: sent to those of the Facebook ids given in to (a JSON array) that are friends, or to every friend when to is empty.</summary>
 		public static void sendRequest(string data, string to, string title, string message, string filters)
 		{
-						List<string> ids = new List<string>();
+			List<string> ids = Friends().Select(f => f[0]).ToList();
 			if (!string.IsNullOrEmpty(to)) {
-				foreach (JsonElement e in JsonDocument.Parse(to).RootElement.EnumerateArray()) ids.Add(e.ToString());
-			} else {
-				ids.AddRange(Friends().Select(f => f[0]));
+				HashSet<string> given = new HashSet<string>(JsonDocument.Parse(to).RootElement.EnumerateArray().Select(e => e.ToString()));
+				ids.RemoveAll(id => !given.Contains(id));
 			}
 			bool open = isSessionOpen();
 			Log("sendRequest", open ? "sent to " + string.Join(",", ids) : "session closed");

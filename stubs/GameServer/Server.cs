@@ -274,7 +274,7 @@ namespace GameServer
 			return null;
 		}
 
-		/// <summary>The users a JSON array of ids names (a bound Facebook id, else a game UID), without me.</summary>
+		/// <summary>The users a JSON array of ids names (game UIDs for the key fuids, else bound Facebook ids), without me.</summary>
 		private List<User> Resolve(Dictionary<string, string> f, string key, User me)
 		{
 			List<User> list = new List<User>();
@@ -284,8 +284,9 @@ namespace GameServer
 			for (int i = 0; i < ids.Count; i++) {
 				if (ids[i] == null) continue;
 				string id = ids[i].IsString ? (string)ids[i] : ids[i].ToString();
-				User u = FindByFacebook(id);
-				if (u == null && ulong.TryParse(id, out ulong uid)) byUid.TryGetValue(uid, out u);
+				User u = null;
+				if (key != "fuids") u = FindByFacebook(id);
+				else if (ulong.TryParse(id, out ulong uid)) byUid.TryGetValue(uid, out u);
 				if (u != null && u != me && !list.Contains(u)) list.Add(u);
 			}
 			return list;

@@ -58,6 +58,8 @@ namespace UnityEngine
 			prefabs.Remove(path);
 		}
 		public static void PressGui(string text) => guiPending = text;
+		/// <summary>The device's id and name as SystemInfo gives them (null: from the data folder, a fixed name).</summary>
+		public static string DeviceId, DeviceName;
 		static System.Action eventPending;
 		/// <summary>Runs an input event in the next frame, after the new behaviours' Start and before Update.</summary>
 		public static void OnNextFrame(System.Action e) => eventPending += e;

@@ -49,12 +49,13 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static string deviceModel => "Stand-in device";
-		// Stable per data folder, so two hosts with two data folders are two devices.
+		public static string deviceModel => Engine.DeviceName ?? "Stand-in device";
+		// Engine.DeviceId when set, else stable per data folder, so two hosts with two data folders are two devices.
 		public static string deviceUniqueIdentifier
 		{
 			get
 			{
+				if (Engine.DeviceId != null) return Engine.DeviceId;
 				byte[] h = System.Security.Cryptography.SHA1.HashData(Encoding.UTF8.GetBytes(Path.GetFullPath(Engine.DataFolder)));
 				return Convert.ToHexString(h).ToLowerInvariant();
 			}
