@@ -301,21 +301,19 @@ namespace Tests
 		}
 	}
 
-	/// <summary>The suite's one in-process run: the test itself makes the device stand-in's billing answer paid.</summary>
+	/// <summary>Lobby runs in this process, where the test reaches what the host's commands can't: the device's billing
+	/// made to answer paid, the page a dialog scrolled to, the pool.</summary>
 	[Collection("engine")]
 	public class LobbyInProcessTests
 	{
-		[Fact]
-		public void Job7_PaidGoldItemAddsGemsNotCoins()
+		static string Run(Action play)
 		{
 			var lines = new List<string>();
 			Action<string> output = Engine.Output;
 			Engine.Output = lines.Add;
-			DDJni.AnswerPaidForTests = true;
 			try {
 				global::Program.Start(new[] { "--data", HostRun.NewDataFolder() });
-				foreach (string c in new[] { "step 3", "click ButtonGoldsPlus", "step 2", "click Items/ShopBar(Clone)[0]/Buy", "step 2", "show Panel", "show MessageBox(Clone)/Title" })
-					global::Program.Exec(c);
+				play();
 			}
 			finally {
 				DDJni.AnswerPaidForTests = false;
@@ -323,11 +321,60 @@ namespace Tests
 				Engine.Reset();
 				Engine.Output = output;
 			}
-			string o = string.Join("\n", lines);
+			return string.Join("\n", lines);
+		}
+
+		static void Exec(params string[] commands)
+		{
+			foreach (string c in commands)
+				global::Program.Exec(c);
+		}
+
+		[Fact]
+		public void Job7_PaidGoldItemAddsGemsNotCoins()
+		{
+			string o = Run(() => {
+				DDJni.AnswerPaidForTests = true;
+				Exec("step 3", "click ButtonGoldsPlus", "step 2", "click Items/ShopBar(Clone)[0]/Buy", "step 2", "show Panel", "show MessageBox(Clone)/Title");
+			});
 			Assert.Contains("[device] startConsumptionPurchase -> paid", o);
 			Assert.Contains("Golds \"18\"", o);
 			Assert.Contains("Coins \"1,000\"", o);
 			Assert.Contains("Title \"Congratulations\"", o);
+		}
+
+		/// <summary>Level 2-7 recommends short gun 2, on the second page of two guns each.</summary>
+		[Fact]
+		public void Job2_WeaponDialogOpensOnTheRecommendedGunsPage()
+		{
+			float x = float.NaN;
+			Run(() => {
+				PlayerPrefs.SetInt("kGuideWeapon", 1);
+				PlayerPrefs.SetInt("kLevelUnlocked_1_0", 1);
+				PlayerPrefs.SetInt("kLevelUnlocked_1_6", 1);
+				Exec("step 3", "click Stage2", "step 2", "click SelectLevelDlg(Clone)/Level6", "step 2");
+				x = global::Program.Find("WeaponDlg(Clone)/Short/Pages").transform.localPosition.x;
+			});
+			Assert.Equal(-400f, x);
+		}
+
+		/// <summary>Job 21: the pool hands back what was put in; a level load (SHMonoBehaviour in the lobby) destroys
+		/// what it holds, even an object kept across loads.</summary>
+		[Fact]
+		public void Job21_PoolReusesAndALevelLoadPurgesIt()
+		{
+			GameObject cell = null;
+			Run(() => {
+				Exec("step 3");
+				SHInstantiatePool pool = SHInstantiatePool.Instance;
+				cell = pool.DequeueGameObject("cell", "Prefabs/UI/MissileCell");
+				UnityEngine.Object.DontDestroyOnLoad(cell);
+				pool.EnqueueGameObject(cell, "cell");
+				Assert.Same(cell, pool.DequeueGameObject("cell", "Prefabs/UI/MissileCell"));
+				pool.EnqueueGameObject(cell, "cell");
+				Exec("load LoadLobby", "step 2");
+				Assert.True(cell == null);
+			});
 		}
 	}
 }
