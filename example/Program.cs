@@ -180,7 +180,7 @@ public static class Program
 		if (path.Length == 0)
 		{
 			foreach (GameObject r in Engine.Roots()) ShowTree(r.transform, 0);
-			foreach (string g in Engine.GuiText) Out("gui: " + g);
+			foreach (string g in Engine.GuiText) Out("gui: " + g.Replace("\n", "\\n"));
 			return;
 		}
 		GameObject go = Find(path);
