@@ -4,7 +4,4 @@ using UnityEngine;
 /// One purchase reported by the store, as restoreDidFinished hands them over.
 /// </summary>
 public class DDIAPItem {
-	public string productID;
-	public string receipt;
-	public string orderID;
 }

@@ -27,7 +27,7 @@ namespace GameServer
 		sealed class User
 		{
 			public ulong Uid;
-			public string DeviceId, Nick, Session, FacebookId, Token;
+			public string Nick, Session, FacebookId, Token;
 		}
 
 		private HttpListener listener;
@@ -179,7 +179,7 @@ namespace GameServer
 			string device = Field(f, "deviceid");
 			if (device == "") device = Field(f, "mac");
 			if (!byDevice.TryGetValue(device, out User me)) {
-				me = new User { Uid = nextUid++, DeviceId = device, Nick = Field(f, "nickname") };
+				me = new User { Uid = nextUid++, Nick = Field(f, "nickname") };
 				byDevice[device] = me;
 				byUid[me.Uid] = me;
 			}

@@ -37,12 +37,10 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public float intensity = 1f;
-		public Color color = Color.white;
 	}
 
 	public class AudioClip : Object
 	{
-		public float length = 1f;
 	}
 
 	public class AudioListener : Behaviour
@@ -56,9 +54,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop, mute, playOnAwake = true;
-		bool playing;
-		float endsAt;
-		public bool isPlaying => playing && (loop || Time.time < endsAt);
 
 		// A clip that can be heard is logged as "[sound] <clip name>".
 		static void Sound(AudioClip c, float v)
@@ -68,13 +63,9 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (!enabled || go == null || !go.activeInHierarchy) { Debug.LogWarning("Can not play a disabled audio source"); return; }
-			playing = clip != null;
-			endsAt = Time.time + (clip != null ? clip.length : 0);
 			if (!mute) Sound(clip, volume);
 		}
-		public void Stop() => playing = false;
 		internal override void EngineEnable() { if (playOnAwake && clip != null) Play(); }
-		internal override void EngineDisable() => playing = false;
 	}
 
 	public class Renderer : Component
@@ -125,44 +116,31 @@ namespace UnityEngine
 			foreach (var p in source.props) props[p.Key] = p.Value;
 		}
 		T Get<T>(string key, T def) => props.TryGetValue(key, out object v) && v is T t ? t : def;
-		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-		public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
 		public void SetColor(string name, Color c) => props[name] = c;
-		public Color GetColor(string name) => Get(name, Color.white);
 		public void SetTexture(string name, Texture t) => props[name] = t;
 		public Texture GetTexture(string name) => Get<Texture>(name, null);
 		public void SetTextureOffset(string name, Vector2 v) => props[name + "_ST.offset"] = v;
 		public Vector2 GetTextureOffset(string name) => Get(name + "_ST.offset", Vector2.zero);
-		public void SetTextureScale(string name, Vector2 v) => props[name + "_ST.scale"] = v;
-		public Vector2 GetTextureScale(string name) => Get(name + "_ST.scale", Vector2.one);
 	}
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
 	}
 
 	public class Texture2D : Texture
 	{
 		byte[] data;
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		// Keeps the bytes; a PNG's size is read from its header.
+		public Texture2D(int width, int height) { }
+		// Keeps the bytes.
 		public bool LoadImage(byte[] bytes)
 		{
 			data = bytes;
-			if (bytes != null && bytes.Length >= 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G')
-			{
-				width = bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19];
-				height = bytes[20] << 24 | bytes[21] << 16 | bytes[22] << 8 | bytes[23];
-			}
 			return bytes != null && bytes.Length > 0;
 		}
 		// The loaded bytes, or a blank 1x1 PNG.
 		public byte[] EncodeToPNG() => data ?? System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg==");
-		public void Apply() { }
 	}
 
 	// ---- immediate-mode GUI: what OnGUI draws is kept in Engine.GuiText; Engine.PressGui(text) presses a button ----

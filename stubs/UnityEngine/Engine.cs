@@ -23,8 +23,7 @@ namespace UnityEngine
 		// ---- internal state ----
 		internal static int Defer, BuildingTemplate;
 		internal static bool InFrame;
-		internal static float TimeNow, RealTime;
-		internal static int Frames;
+		internal static float TimeNow;
 		internal static string GuiPressed;
 		static string guiPending;
 		static readonly List<GameObject> all = new List<GameObject>();
@@ -35,7 +34,6 @@ namespace UnityEngine
 		static readonly List<Object> destroyQueue = new List<Object>();
 		static readonly List<(Object obj, float due)> delayedDestroy = new List<(Object, float)>();
 		static (int index, AsyncOperation op)? pendingLoad;
-		internal static int LoadedLevel = -1;
 		internal static string LoadedLevelName = "";
 		internal static bool Loading;
 
@@ -72,7 +70,7 @@ namespace UnityEngine
 			foreach (GameObject g in Roots()) DestroyNow(g);
 			all.Clear(); eventPending = null; pending.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear();
 			destroyQueue.Clear(); delayedDestroy.Clear(); invokes.Clear(); pendingLoad = null; GuiText.Clear();
-			TimeNow = RealTime = 0; Frames = 0; Time.timeScale = 1f; LoadedLevel = -1; LoadedLevelName = "";
+			TimeNow = 0; Time.timeScale = 1f; LoadedLevelName = "";
 			Loading = QuitRequested = inLoad = false; guiPending = GuiPressed = null; Defer = BuildingTemplate = 0;
 			Input.Reset(); PlayerPrefs.Unload(); Physics.Reset();
 		}
@@ -89,9 +87,7 @@ namespace UnityEngine
 			{
 				Input.BeginFrame();
 				GuiPressed = guiPending; guiPending = null;
-				Frames++;
 				TimeNow += DeltaTime * Time.timeScale;
-				RealTime += DeltaTime;
 
 				foreach (MonoBehaviour b in Running(false))
 				{
@@ -359,7 +355,7 @@ namespace UnityEngine
 		{
 			Loading = inLoad = true;
 			foreach (GameObject g in Roots()) if (!g.keep) DestroyNow(g);
-			LoadedLevel = index; LoadedLevelName = scenes[index].name;
+			LoadedLevelName = scenes[index].name;
 			Log("[scene] " + LoadedLevelName);
 			Defer++;
 			try { scenes[index].build(); }

@@ -14,26 +14,10 @@ namespace UnityEngine
 		public string tag { get => go.tag; set => go.tag = value; }
 
 		public T GetComponent<T>() where T : class => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public Component GetComponent(string type) => go.GetComponent(type);
 		public T[] GetComponents<T>() where T : class => go.GetComponents<T>();
-		public Component[] GetComponents(Type type) => go.GetComponents(type);
-		public T GetComponentInChildren<T>() where T : class => go.GetComponentInChildren<T>();
-		public T[] GetComponentsInChildren<T>() where T : class => go.GetComponentsInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class => go.GetComponentsInChildren<T>(includeInactive);
-
-		public void SendMessage(string method) => go.SendMessage(method);
-		public void SendMessage(string method, object value) => go.SendMessage(method, value);
-		public void SendMessage(string method, SendMessageOptions options) => go.SendMessage(method, options);
-		public void SendMessage(string method, object value, SendMessageOptions options) => go.SendMessage(method, value, options);
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(method, value, options);
 
 		public Renderer renderer => go.renderer;
 		public Rigidbody rigidbody => go.rigidbody;
-		public Collider collider => go.collider;
-		public Camera camera => go.camera;
-		public Light light => go.light;
-		public AudioSource audio => go.audio;
 
 		// Engine hooks for built-in components (AudioSource plays on enable, colliders leave contacts).
 		internal virtual void EngineEnable() { }
@@ -66,12 +50,7 @@ namespace UnityEngine
 		Transform tr;
 		string tagField = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool _)
 		{
 			this.name = name;
@@ -82,7 +61,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform => tr;
-		public GameObject gameObject => this;
 		public string tag { get => tagField; set => tagField = value ?? "Untagged"; }
 		public int layer { get; set; }
 		public bool activeSelf { get => activeField; internal set => activeField = value; }
@@ -128,54 +106,17 @@ namespace UnityEngine
 			foreach (Component c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in comps) if (c.GetType().Name == type && !c.destroyed) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() where T : class
 		{
 			var l = new List<T>();
 			foreach (Component c in comps) if (c is T t && !c.destroyed) l.Add(t);
 			return l.ToArray();
 		}
-		public Component[] GetComponents(Type type)
-		{
-			var l = new List<Component>();
-			foreach (Component c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) l.Add(c);
-			return l.ToArray();
-		}
-		public T GetComponentInChildren<T>() where T : class
-		{
-			if (!activeInHierarchy) return null;
-			T t = GetComponent<T>();
-			if (t != null) return t;
-			foreach (Transform ch in tr.children) { t = ch.go.GetComponentInChildren<T>(); if (t != null) return t; }
-			return null;
-		}
-		public T[] GetComponentsInChildren<T>() where T : class => GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class
-		{
-			var l = new List<T>();
-			Collect(this, includeInactive, l);
-			return l.ToArray();
-		}
-		static void Collect<T>(GameObject g, bool inactive, List<T> l) where T : class
-		{
-			if (!inactive && !g.activeInHierarchy) return;
-			l.AddRange(g.GetComponents<T>());
-			foreach (Transform ch in g.tr.children) Collect(ch.go, inactive, l);
-		}
 
 		public Renderer renderer => GetComponent<Renderer>();
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
-		public Collider collider => GetComponent<Collider>();
-		public Camera camera => GetComponent<Camera>();
-		public Light light => GetComponent<Light>();
-		public AudioSource audio => GetComponent<AudioSource>();
 
 		// ---- messages ----
-		public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
 		public void SendMessage(string method, object value, SendMessageOptions options)
@@ -185,14 +126,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour && !c.destroyed) found |= Engine.Send(c, method, value);
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
-		}
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool found = false;
-			foreach (MonoBehaviour m in GetComponentsInChildren<MonoBehaviour>())
-				if (!m.destroyed) found |= Engine.Send(m, method, value);
-			if (!found && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + method + " has no receiver!");
 		}
 
 		// ---- finding ----
@@ -211,7 +144,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (GameObject g in Engine.Live()) if (g.tagField == tag && g.activeInHierarchy) return g;

@@ -17,37 +17,32 @@ namespace UnityEngine
 		static Touch[] now = new Touch[0];
 		static readonly HashSet<KeyCode> keysUpNext = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 		static Vector3? mouseNext;
-		static bool mouseDown, mouseUp, mouseWasDown;
+		static bool mouseDown;
 		static Vector3 mousePos;
 
 		// ---- host injection (applies to the next frame only) ----
 		public static void AddTouch(int fingerId, TouchPhase phase, Vector2 position, Vector2 deltaPosition) =>
 			next.Add(new Touch { fingerId = fingerId, phase = phase, position = position, deltaPosition = deltaPosition });
-		// Button 0 goes down on the next frame (GetMouseButtonDown/GetMouseButton) and up on the frame after it.
+		// Button 0 goes down on the next frame (GetMouseButtonDown) and up on the frame after it.
 		public static void PressMouse(Vector3 position) => mouseNext = position;
 		// GetKeyUp(key) is true on the next frame.
 		public static void ReleaseKey(KeyCode key) => keysUpNext.Add(key);
 
-		internal static void Reset() { next.Clear(); now = new Touch[0]; keysUpNext.Clear(); keysUp.Clear(); mouseNext = null; mouseDown = mouseUp = mouseWasDown = false; mousePos = Vector3.zero; }
+		internal static void Reset() { next.Clear(); now = new Touch[0]; keysUpNext.Clear(); keysUp.Clear(); mouseNext = null; mouseDown = false; mousePos = Vector3.zero; }
 		internal static void BeginFrame()
 		{
 			now = next.ToArray(); next.Clear();
 			keysUp.Clear(); keysUp.UnionWith(keysUpNext); keysUpNext.Clear();
-			mouseUp = mouseWasDown;
 			mouseDown = mouseNext.HasValue;
 			if (mouseDown) mousePos = mouseNext.Value;
-			mouseWasDown = mouseDown; mouseNext = null;
+			mouseNext = null;
 		}
 
 		public static int touchCount => now.Length;
 		public static Touch GetTouch(int index) => now[index];
 		public static Vector3 mousePosition => mousePos;
 		public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-		public static bool GetMouseButton(int button) => button == 0 && mouseDown;
-		public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
 		public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => false;
-		public static bool GetKey(KeyCode key) => false;
 	}
 
 	public enum KeyCode

@@ -13,8 +13,6 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float deltaTime => Engine.DeltaTime * timeScale;
 		public static float time => Engine.TimeNow;
-		public static float realtimeSinceStartup => Engine.RealTime; // unscaled frame time, so runs repeat exactly
-		public static int frameCount => Engine.Frames;
 	}
 
 	public static class Screen
@@ -27,13 +25,8 @@ namespace UnityEngine
 	{
 		public static string persistentDataPath { get { string p = Path.GetFullPath(Engine.DataFolder); Directory.CreateDirectory(p); return p; } }
 		public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
-		public static bool runInBackground { get; set; }
-		public static int loadedLevel => Engine.LoadedLevel;
-		public static string loadedLevelName => Engine.LoadedLevelName;
 		public static bool isLoadingLevel => Engine.Loading;
-		public static void LoadLevel(int index) => Engine.LoadScene(index, null);
 		public static void LoadLevel(string name) => Engine.LoadScene(Index(name), null);
 		public static AsyncOperation LoadLevelAsync(int index) { var op = new AsyncOperation(); Engine.LoadScene(index, op); return op; }
 		public static AsyncOperation LoadLevelAsync(string name) => LoadLevelAsync(Index(name));
@@ -72,7 +65,6 @@ namespace UnityEngine
 		readonly string content;
 		public TextAsset(string text) { content = text ?? ""; }
 		public string text => content;
-		public byte[] bytes => Encoding.UTF8.GetBytes(content);
 		public override string ToString() => content;
 	}
 
@@ -80,7 +72,6 @@ namespace UnityEngine
 	{
 		// A prefab registered by the host (the template), else a text asset <ResourcesFolder>/<path>.txt, else null.
 		public static Object Load(string path) => Load(path, typeof(Object));
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 		public static Object Load(string path, Type type)
 		{
 			Object o = Engine.Prefab(path);
@@ -138,16 +129,12 @@ namespace UnityEngine
 
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0f);
 		public static float GetFloat(string key, float defaultValue) => Data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static void SetInt(string key, int value) { Data[key] = value; Save(); }
 		public static void SetFloat(string key, float value) { Data[key] = value; Save(); }
 		public static void SetString(string key, string value) { Data[key] = value ?? ""; Save(); }
-		public static bool HasKey(string key) => Data.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-		public static void DeleteAll() { Data.Clear(); Save(); }
 		public static void Save()
 		{
 			var sb = new StringBuilder();
@@ -169,9 +156,7 @@ namespace UnityEngine
 		public static void Log(object message) { string m = Str(message); Engine.Log(m.StartsWith("[device] ") ? m : "[log] " + m); }
 		public static void LogWarning(object message) => Engine.Log("[warn] " + Str(message));
 		public static void LogError(object message) => Engine.Log("[error] " + Str(message));
-		public static void DrawLine(Vector3 start, Vector3 end) => DrawLine(start, end, Color.white);
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) => Engine.Log("[draw] line " + start + " " + end + " " + color);
-		public static void DrawRay(Vector3 start, Vector3 dir) => DrawRay(start, dir, Color.white);
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) => Engine.Log("[draw] ray " + start + " " + dir + " " + color);
 	}
 }

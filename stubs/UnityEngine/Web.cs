@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (written for this project): WWW (real HTTP), WWWForm, AndroidJavaClass (reflection).
+// Stand-in for the Unity engine (written for this project): WWW (real HTTP), AndroidJavaClass (reflection).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,14 +9,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public sealed class WWWForm
-	{
-		readonly List<string> fields = new List<string>();
-		public void AddField(string fieldName, string value) => fields.Add(WWW.EscapeURL(fieldName) + "=" + WWW.EscapeURL(value ?? ""));
-		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-		public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields));
-	}
-
 	// The request runs (blocking, 10 s timeout) when the WWW is constructed, so it is done at once.
 	public sealed class WWW : YieldInstruction, IDisposable
 	{
@@ -24,10 +16,8 @@ namespace UnityEngine
 		byte[] body = new byte[0];
 		public string url { get; }
 		public string error { get; private set; }
-		public bool isDone => true;
 
 		public WWW(string url) : this(url, (byte[])null, null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, null) { }
 		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
@@ -63,7 +53,6 @@ namespace UnityEngine
 			return new UriBuilder(u) { Scheme = b.Scheme, Host = b.Host, Port = b.Port }.Uri.AbsoluteUri;
 		}
 
-		public byte[] bytes => body;
 		public string text => Encoding.UTF8.GetString(body);
 		public Texture2D texture
 		{
@@ -77,7 +66,6 @@ namespace UnityEngine
 		}
 		public void Dispose() { }
 		public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
-		public static string UnEscapeURL(string s) => WebUtility.UrlDecode(s);
 	}
 
 	public class AndroidJavaObject : IDisposable
