@@ -174,7 +174,7 @@ namespace Tests
 				string lost = h.Send("step 1900\nshow Anchor");
 				Assert.Matches("Anchor\n  BalanceDlg\\(Clone\\)\n    Title sprite=icon_a_1\n", lost);
 				string counted = h.Send("step 300\nshow BalanceDlg(Clone)");
-				Assert.Equal(new[] { "1", "150", "10" }, new[] { "Kills", "Score", "Money" }.Select(n => Label(counted, n)));
+				Assert.Equal(new[] { "1", "1:00", "150", "10" }, new[] { "Kills", "Time", "Score", "Money" }.Select(n => Label(counted, n)));
 				Assert.Equal("1010", Pref(dir, "kCoins"));	// score 150: ceil(150 / 80) = 2, rounded up to 10
 				Assert.Equal("12", Pref(dir, "kGolds"));
 			}
