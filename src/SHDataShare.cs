@@ -200,14 +200,18 @@ public class SHDataShare {
 	/// Friends asking for a missile, or null when there are none.
 	/// </summary>
 	public SHUserGame[] getAskLivesUsers() {
-		return null != rcvAskLives && null != rcvAskLives.friends && rcvAskLives.friends.Length > 0 ? rcvAskLives.friends : null;
+		return Users(rcvAskLives);
 	}
 
 	/// <summary>
 	/// Friends who sent a missile, or null when there are none.
 	/// </summary>
 	public SHUserGame[] getSendLiveUsers() {
-		return null != rcvSendLives && null != rcvSendLives.friends && rcvSendLives.friends.Length > 0 ? rcvSendLives.friends : null;
+		return Users(rcvSendLives);
+	}
+
+	private static SHUserGame[] Users(SHRcvLives lives) {
+		return null != lives && null != lives.friends && lives.friends.Length > 0 ? lives.friends : null;
 	}
 	#endregion
 
