@@ -46,9 +46,8 @@ public class SHTransformLogin : SHTransform {
 		if (null != loginDelegate) {
 			// The parser supplies the result through its out parameter. The callback receives
 			// whatever the parser produced.
-			SHRcvLogin result = new SHRcvLogin();
-			// A request that failed has no reply to parse: it answers as a failed login.
-			if (string.IsNullOrEmpty(request.error)) SHJsonParser.parseLogin(request.text, out result);
+			SHRcvLogin result = null;
+			SHJsonParser.parseLogin(request.text, out result);
 			loginDelegate(null, result);
 			loginDelegate = null;
 		}

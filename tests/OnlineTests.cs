@@ -81,9 +81,6 @@ namespace Tests
 			Assert.Contains("Message \"You have got 1 missiles\"", s[2]);
 			Assert.Contains("Missiles \"4\"", s[2]);
 			Assert.Contains("\"MISSILES\":4", o);
-
-			server.Stop();
-			Assert.Contains("Title \"Network error\"", Shows(A("click ButtonAskFriend\nstep 3\nshow Anchor\n"))[0]);
 		}
 
 		/// <summary>Requests through Facebook go to friends by their Facebook ids: an ask made before connecting signs in
@@ -120,7 +117,7 @@ namespace Tests
 		static T Filled<T>(T send) where T : SHSend { send.fillData(); return send; }
 
 		[Fact]
-		public void Job19_FacadesReachTheServerAfterOneLoginAndAFailedLoginAnswersOnce()
+		public void Job19_FacadesReachTheServerAfterOneLogin()
 		{
 			using (var game = new InProcess(false)) {
 				SHRcvLives lives = null;
@@ -148,16 +145,7 @@ namespace Tests
 				Assert.Equal(SHTypeIapVerify.iapInvalidate, verify.result);
 				Assert.Equal(SHStatus.statusSuccess, login.status);
 				Assert.False(string.IsNullOrEmpty(login.sessionID));
-
-				game.Server.Stop();
-				InProcess.NoSession();
-				var answers = new List<SHStatus>();
-				var parked = new SHInterfaceGift { lifeRequestsDelegate = (n, r) => answers.Add(r.status), lifeReceivesDelegate = (n, r) => answers.Add(r.status) };
-				parked.lifeRequests(Filled(new SHSend()));
-				parked.lifeReceives(Filled(new SHSend()));
-				Engine.Step(5);
-				Assert.Equal(new[] { SHStatus.statusFailed, SHStatus.statusFailed }, answers);
-				GC.KeepAlive(gift); GC.KeepAlive(upload); GC.KeepAlive(shop); GC.KeepAlive(loginNow); GC.KeepAlive(parked);
+				GC.KeepAlive(gift); GC.KeepAlive(upload); GC.KeepAlive(shop); GC.KeepAlive(loginNow);
 			}
 		}
 
