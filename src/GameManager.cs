@@ -774,7 +774,7 @@ public class GameManager : MonoBehaviour
 			GameObject.Find("MissionPanel").GetComponent<UIPanel>().enabled = true;
 			GameObject.Find("MissionTitle").GetComponent<SHTypewriterEffect>().enabled = true;
 			GameObject.Find("MissionContent").GetComponent<SHTypewriterEffect>().enabled = true;
-			transform.Find("TypeSound").GetComponent<AudioSource>().enabled = true;
+			transform.Find("TypeSound").GetComponent<AudioSource>().enabled = isSoundOn;
 		}
 	}
 	

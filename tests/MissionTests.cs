@@ -283,13 +283,18 @@ namespace Tests
 			Assert.Equal(new[] { "0.25", "0.13" }, fills.Skip(1));	// one shot heats 25, a second cools 12
 		}
 
-		/// <summary>GAPS.md: the rain sound was only switched on if the mission was already running at GameManager.Start, which it never is.</summary>
+		/// <summary>GAPS.md: the rain sound was only switched on if the mission was already running at GameManager.Start, which it never is.
+		/// The intro's typing sound played with the sound switched off.</summary>
 		[Fact]
-		public void Slip_RainSoundsInTheRainyWeather()
+		public void Slip_RainSoundsInTheRainyWeather_TypingFollowsTheSetting()
 		{
 			string output = HostRun.Run(Saved(4), Start(4) + "\n" + Play + "\nshow GameManager", "--seed 1");
 			Assert.Contains("[scene] Weather4", output);
 			Assert.Contains("RainSound audio=RainSound on", output);
+			Assert.Contains("[sound] TypeSound", output);
+			string silent = HostRun.Run(Saved(4, "i kSoundOn 0"), Start(4) + "\nclick MissileConfirmDlg(Clone)/Close\nstep 30\nshow GameManager", "--seed 1");
+			Assert.Contains("RainSound audio=RainSound off", silent);
+			Assert.DoesNotContain("[sound] TypeSound", silent);
 		}
 
 		/// <summary>A Target level counts only its target toward the goal (other kills score); a repeated clear pays 10 a level id.</summary>
