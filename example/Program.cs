@@ -10,6 +10,8 @@ using com.cocos2d.fendetec.template;
 public static class Program
 {
 	static GameServer.Server server;
+	/// <summary>The device's push token comes once, in the first frame that has the receivers.</summary>
+	public static bool TokenDue;
 	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
 	public static int Main(string[] args)
@@ -51,6 +53,7 @@ public static class Program
 		Lobby.Register();
 		Mission.Register();
 		DebugScene.Register();
+		TokenDue = true;
 		Application.LoadLevel("LoadLobby");
 	}
 
@@ -81,6 +84,7 @@ public static class Program
 				case "key": Input.ReleaseKey(Enum.Parse<KeyCode>(arg, true)); break;
 				case "gui": Engine.PressGui(arg); break;
 				case "slider": Slider(arg); break;
+				case "push": DDJni.ReceivePush(arg); break;
 				case "show": Show(arg); break;
 				case "prefs": foreach (var kv in Engine.Prefs().OrderBy(k => k.Key, StringComparer.Ordinal)) Out(kv.Key + " = " + Fmt(kv.Value)); break;
 				default: Out("unknown command: " + cmd); break;

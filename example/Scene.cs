@@ -76,5 +76,6 @@ static class Scene
 	{
 		Add<DDAplication>("DDAplication", null);
 		Add<DDAD>("DDAD", null);
+		if (Program.TokenDue) { Program.TokenDue = false; Engine.OnNextFrame(com.cocos2d.fendetec.template.DDJni.ReceivePushToken); }
 	}
 }

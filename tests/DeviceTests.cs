@@ -36,8 +36,7 @@ namespace Tests
 			TapjoyRewardReceived got = v => reward += v;
 			using (var game = new InProcess()) {
 				try {
-					DDAD.loadAD();
-					Assert.Equal("banner hidden,banner visible", Banner(game.Exec("click ButtonFacebook") + game.Exec("step 2")));
+					Assert.Equal("banner hidden,banner visible", Banner(game.Exec("click ButtonFacebook") + "\n" + game.Exec("step 2")));
 					SH.SHUtility.PopMissleMessageDlg(new[] { InProcess.Friend(1, "Ann") }, FBMessageType.ask, null);
 					game.Exec("step");
 					Assert.False(DDJni.AdVisible);
@@ -70,7 +69,7 @@ namespace Tests
 				finally {
 					DDAD.tapjoyEvent -= got;
 					DDJni.OfferWallReward = 0;
-					DDAD.removeAD();
+					DDAD.loadAD();
 				}
 			}
 		}
@@ -100,10 +99,7 @@ namespace Tests
 				Assert.Contains("[device] sendEmail(bob@example.com, Hi, Body, " + picture + ")", game.Output);
 				Assert.DoesNotContain("has no static method", game.Output);
 
-				DDJni.ReceivePush("Bob sent you a missile");
-				Assert.Contains("Message \"Bob sent you a missile\"", game.Exec("step") + game.Exec("show MessageBox(Clone)"));
-				DDJni.ReceivePushToken();
-				game.Exec("step 3");
+				Assert.Contains("Message \"Bob sent you a missile\"", game.Exec("push Bob sent you a missile") + game.Exec("step") + game.Exec("show MessageBox(Clone)"));
 				Assert.Contains("/user/iospush/create/v1.0 token=push-" + DeviceSettings.DeviceId + "&", game.Seen());
 			}
 		}

@@ -284,7 +284,7 @@ namespace Tests
 			Assert.Contains("\"You don't have enough gold.\"", After(o, "show MessageBox(Clone)/Message"));
 			Assert.Contains("Coins \"1,000\"", After(o, "show Panel"));
 			Assert.Contains("Golds \"4\"", After(o, "show Panel"));
-			Assert.DoesNotContain("kCoins", After(o, "prefs"));
+			Assert.Contains("kCoins = 1000\n", After(o, "prefs"));
 		}
 
 		[Fact]

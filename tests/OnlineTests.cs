@@ -95,8 +95,10 @@ namespace Tests
 			Assert.Contains("Label \"Send an extra missile to Bob\"", s[0]);
 			Assert.Contains("Message \"Request has been sent\"", s[1]);
 			Assert.DoesNotContain("MissleMessageDlg", Shows(A("show Anchor\n"))[0]);
-			// B gets A's request and gift together: the request first, closed; then the gift.
-			Assert.Contains("Label \"Alice give you an extra missile\"", Shows(B("click MissleMessageDlg(Clone)/Close\nstep 2\nshow Anchor\n"))[0]);
+			// B gets A's gift and request together: the gift first (polled first), closed; then the request.
+			s = Shows(B("show Anchor\nclick MissleMessageDlg(Clone)/Close\nstep 2\nshow Anchor\n"));
+			Assert.Contains("Label \"Alice give you an extra missile\"", s[0]);
+			Assert.Contains("Label \"Send an extra missile to Alice\"", s[1]);
 		}
 
 		/// <summary>A device that reports no id logs in with its MAC address in both fields.</summary>

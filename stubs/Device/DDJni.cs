@@ -52,7 +52,9 @@ namespace com.cocos2d.fendetec.template
 		public const string AvatarRoot = "https://game-server.example/avatar/";
 
 		// state that later calls read
-		public static bool AdLoaded, AdVisible, InterstitialCached;
+		/// <summary>The Java side loads its banner by itself: there is one from the start.</summary>
+		public static bool AdLoaded = true, AdVisible = true;
+		public static bool InterstitialCached;
 		public static string AdCorner = "bottomLeft";
 		public static uint Badge;
 		public static readonly Dictionary<int, string> Notifications = new Dictionary<int, string>();
@@ -100,9 +102,9 @@ namespace com.cocos2d.fendetec.template
 		public static void savePicToAlbum(string filepath) { Log("savePicToAlbum", File.Exists(filepath) ? "saved" : "no such file"); }
 		public static void sendEmail(string address, string subject, string body, string picture) { }
 
-		/// <summary>The push service: a remote notification arrives (host/tests call this).</summary>
+		/// <summary>The push service: a remote notification arrives (the host calls this).</summary>
 		public static void ReceivePush(string message) { Log("push", message); Send(ApplicationObject, "didReceiveRemoteNotifications", message); }
-		/// <summary>The push service: the device registers and gets its token (host/tests call this).</summary>
+		/// <summary>The push service: the device registers and gets its token (the host calls this).</summary>
 		public static void ReceivePushToken() { Log("push", "token"); Send(ApplicationObject, "didReceiveRemoteNotificationsWithToken", "push-" + DeviceSettings.DeviceId); }
 
 		// ads and offers
