@@ -228,7 +228,7 @@ namespace GameServer
 			return r;
 		}
 
-		/// <summary>The game record SHJsonParser.parseGame reads; (double) casts get a decimal point.</summary>
+		/// <summary>The game record SHJsonParser.parseGame reads; (double) casts get a decimal point. Balances are not kept here: 0.</summary>
 		private static JsonData Game(User u)
 		{
 			JsonData g = new JsonData();
@@ -238,9 +238,9 @@ namespace GameServer
 			g["NICKNAME"] = u.Nick ?? "";
 			g["LEVEL_NUM"] = 0;
 			g["EXP"] = 0.0;
-			g["GEM"] = 8.0;
-			g["USER_COINS"] = 1000.0;
-			g["USER_MAX_COINS"] = 1000.0;
+			g["GEM"] = 0.0;
+			g["USER_COINS"] = 0.0;
+			g["USER_MAX_COINS"] = 0.0;
 			g["WIN_COUNT"] = 0;
 			g["PLAY_COUNT"] = 0;
 			g["FACEBOOK_UID"] = double.TryParse(u.FacebookId, NumberStyles.Float, CultureInfo.InvariantCulture, out double fb) ? new JsonData(fb) : null;

@@ -1,4 +1,4 @@
-// Stand-in for iTween, written from the game's calls for this project: ScaleBy and ShakePosition only.
+// Stand-in for iTween, written from the game's calls for this project: Hash, ScaleBy, ShakePosition and Stop only.
 using System;
 using System.Collections;
 using UnityEngine;
