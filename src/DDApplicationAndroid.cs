@@ -115,9 +115,8 @@ public class DDApplicationAndroid
     {
         using (AndroidJavaClass jc = new AndroidJavaClass(JniCL))
         {
-            // uint is passed through JNI unchanged; the Java method must accept the matching
-            // parameter type or the call will not resolve.
-            jc.CallStatic("setApplicationBadge", BadgeCount);
+            // JNI has no unsigned types: the count goes to the Java method as an int.
+            jc.CallStatic("setApplicationBadge", (int)BadgeCount);
         }
     }
     /// <summary>

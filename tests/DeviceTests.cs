@@ -84,7 +84,7 @@ namespace Tests
 				Assert.Equal(DeviceSettings.Country, DDAplication.getCountryCode());
 				Assert.Equal(DeviceSettings.Language, DDAplication.getLanguageCode());
 				DDAplication.setApplicationBadge(3);
-				Assert.Equal(3u, DDJni.Badge);
+				Assert.Equal(3, DDJni.Badge);
 				DDAplication.setLocalNotification("Missiles are ready", 3600, 7);
 				Assert.Equal("Missiles are ready", DDJni.Notifications[7]);
 				DDAplication.cancelLocalNotification(7);

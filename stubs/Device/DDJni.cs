@@ -56,7 +56,7 @@ namespace com.cocos2d.fendetec.template
 		public static bool AdLoaded = true, AdVisible = true;
 		public static bool InterstitialCached;
 		public static string AdCorner = "bottomLeft";
-		public static uint Badge;
+		public static int Badge;
 		public static readonly Dictionary<int, string> Notifications = new Dictionary<int, string>();
 		private static int orders;
 
@@ -83,7 +83,7 @@ namespace com.cocos2d.fendetec.template
 		public static string getLanguage() { return DeviceSettings.Language; }
 
 		// application services
-		public static void setApplicationBadge(uint count) { Badge = count; }
+		public static void setApplicationBadge(int count) { Badge = count; }
 		public static void setLocalNotification(string content, int seconds, int notificationID, int badge)
 		{
 			Notifications[notificationID] = content;

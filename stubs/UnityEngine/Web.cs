@@ -74,7 +74,8 @@ namespace UnityEngine
 	}
 
 	// CallStatic reaches the public static method of the loaded type with the Java class's full name
-	// (the device stand-in); every call is logged as "[device] method(args)".
+	// (the device stand-in); every call is logged as "[device] method(args)". Java has no unsigned types, so a call
+	// with an unsigned argument finds no JNI signature and fails with an error.
 	public class AndroidJavaClass : AndroidJavaObject
 	{
 		static bool triedDevice;
@@ -114,6 +115,7 @@ namespace UnityEngine
 		{
 			args ??= new object[0];
 			Engine.Log("[device] " + methodName + "(" + string.Join(", ", args.Select(a => a?.ToString() ?? "null")) + ")");
+			if (args.Any(a => a is uint || a is ulong || a is ushort)) { Debug.LogError("JNI: no signature for an unsigned argument of " + methodName); return null; }
 			MethodInfo m = type?.GetMethods(BindingFlags.Public | BindingFlags.Static)
 				.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == args.Length);
 			if (m == null) { Debug.LogWarning("AndroidJavaClass " + className + " has no static method " + methodName + " with " + args.Length + " arguments"); return null; }
