@@ -31,7 +31,8 @@ public class GuideWeaponUpgrade : MonoBehaviour
 
     void OnClick()
     {
-        // Only the first upgrade is part of the tutorial.
+        // Only the first upgrade, at the UpgradeCD step, is part of the tutorial.
+        if (WeaponeSequences.UpgradeCD != GuideWeaponeSequences.step) return;
         if (propertyScript.weaponScript.Gun.coolSpeedLevel > 0) return;
 
         double cost = propertyScript.NextLevelCost();

@@ -151,7 +151,7 @@ namespace Tests
 			string dir = HostRun.NewDataFolder();
 			const string Hints = "show WeaponDlgGuide(Clone)\n";
 			string o = HostRun.Run(dir, Lobby + "click Stage1\nstep\nclick Level0\nstep\n" + Hints + "touch 0 began 100 100\nstep\n" + Hints
-				+ "click Short/Pages/Gun0/Equip\n" + Hints + "click Long/Pages/Gun100/Equip\n" + Hints + "click Gun100/Cooling/Upgrade\n" + Hints
+				+ "click Short/Pages/Gun0/Equip\nclick Gun0/Cooling/Upgrade\n" + Hints + "click Long/Pages/Gun100/Equip\n" + Hints + "click Gun100/Cooling/Upgrade\n" + Hints
 				+ "click WeaponDlgGuide(Clone)/Next\nstep 30\nshow " + Anchor + "\nprefs\n");
 			string[] steps = { "Recommented", "BuyShortGun", "BuyLongGun", "UpgradeCD", "GoNext" };
 			for (int i = 0; i < steps.Length; i++) {
