@@ -368,4 +368,34 @@ namespace Tests
 			}
 		}
 	}
+
+	/// <summary>Job 9's aiming in process, where the turret's angles can be read.</summary>
+	[Collection("engine")]
+	public class MissionEngineTests
+	{
+		/// <summary>The same physical drag moves twice the pixels on a 1920x1280 screen: it turns the turret and tilts the
+		/// barrels as far as on 960x640, where 1 px is 0.3 degree.</summary>
+		[Fact]
+		public void SameDragTurnsAsFarOnAScreenOfMorePixels()
+		{
+			using (var game = new InProcess()) {
+				try {
+					UnityEngine.Engine.ScreenWidth = 1920; UnityEngine.Engine.ScreenHeight = 1280;
+					SHDataShare.Instance.levelIndex = 1;
+					foreach (string c in ("load LoadGame\nstep 5\nclick MissileConfirmDlg(Clone)/Close\nstep 30\nclick SkipButton\nstep 70\n"
+						+ "touch 1 began 400 400\nstep").Split('\n')) game.Exec(c);
+					UnityEngine.Transform turret = UnityEngine.GameObject.Find("TurretShort").transform, barrels = turret.Find("BarrelsShort");
+					float yaw = turret.localEulerAngles.y, pitch = barrels.localEulerAngles.x;
+					game.Exec("touch 1 moved 400 400 20 -20");
+					game.Exec("step");
+					Assert.Equal(3f, turret.localEulerAngles.y - yaw, 3);
+					Assert.Equal(3f, barrels.localEulerAngles.x - pitch, 3);
+				}
+				finally {
+					UnityEngine.Engine.ScreenWidth = 960; UnityEngine.Engine.ScreenHeight = 640;
+					SHDataShare.Instance.levelIndex = 0;
+				}
+			}
+		}
+	}
 }
