@@ -35,7 +35,7 @@ public class SHTransformShop : SHTransform
 		if (result.status == SHStatus.statusSuccess) {
 			if (verifyData != null) {
                 verifyData.fillData();
-				StartCoroutine (this._verify (verifyData));
+				StartCoroutine (this._verify (verifyData, verifyDelegate));
 			}
 		}
 		else {
@@ -58,8 +58,7 @@ public class SHTransformShop : SHTransform
     // 【function】
     public void verify(SHSendIapVerify data, verifyDidFinish callback)
     {
-        // Only one callback is kept; a second verify before the first finishes replaces it and the
-        // first caller is never answered.
+        // The callback is kept for a login that verify starts; a request already sent carries its own.
         this.verifyDelegate = callback;
 
 		if (SHDataShare.Instance.isNeedLogin ()) {
@@ -68,14 +67,14 @@ public class SHTransformShop : SHTransform
 		}
 		else {
 			this.verifyData = null;
-			StartCoroutine (this._verify (data));
+			StartCoroutine (this._verify (data, callback));
 		}
 	}
 
     /// Private Functions -------------->>
     
     // 【function】
-    private IEnumerator _verify(SHSendIapVerify data)
+    private IEnumerator _verify(SHSendIapVerify data, verifyDidFinish callback)
     {
         string url = "https://api.game-server.example/goods/androidverify/v1.0";
         
@@ -91,15 +90,12 @@ public class SHTransformShop : SHTransform
         yield return request;
 
         // process callback
-        if (verifyDelegate != null) {
+        if (callback != null) {
             // The parser fills result through out, so the callback may get whatever the parser
             // leaves on bad or empty text.
             SHRcvIapVerify result = null;
             SHJsonParser.parseIapVerify(request.text, out result);
-            verifyDelegate(null, result);
-			// Cleared after firing so a later login result or response cannot call the same caller
-			// twice.
-			verifyDelegate = null;
+            callback(null, result);
         }
     }
 }

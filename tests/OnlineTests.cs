@@ -125,6 +125,7 @@ namespace Tests
 				SHRcvLives lives = null;
 				SHRcv token = null;
 				SHRcvIapVerify verify = null;
+				int verified = 0;
 				SHRcvLogin login = null;
 				var gift = new SHInterfaceGift { lifeRequestsDelegate = (n, r) => lives = r };
 				var upload = new SHInterfaceUpload { uploadTokenDelegate = (n, r) => token = r };
@@ -139,12 +140,15 @@ namespace Tests
 				Assert.Single(seen.Split("/user/login/").Skip(1));
 				Assert.Contains("/user/iospush/create/v1.0 token=token-19&", seen);
 
-				var shop = new SHInterfaceShop { verifyDelegate = (n, r) => verify = r };
+				var shop = new SHInterfaceShop { verifyDelegate = (n, r) => { verify = r; verified++; } };
+				// two purchases verified before the first reply: each is answered
 				shop.verify(Filled(new SHSendIapVerify { receipt = "receipt-1", orderID = "order-1", type = SHTypeIapGoods.goodsLife }));
+				shop.verify(Filled(new SHSendIapVerify { receipt = "receipt-2", orderID = "order-2", type = SHTypeIapGoods.goodsLife }));
 				var loginNow = new SHInterfaceLogin { loginDelegate = (n, r) => login = r };
 				loginNow.login(Filled(new SHSendLogin()));
 				Engine.Step(3);
 				Assert.Equal(SHTypeIapVerify.iapInvalidate, verify.result);
+				Assert.Equal(2, verified);
 				Assert.Equal(SHStatus.statusSuccess, login.status);
 				Assert.False(string.IsNullOrEmpty(login.sessionID));
 				GC.KeepAlive(gift); GC.KeepAlive(upload); GC.KeepAlive(shop); GC.KeepAlive(loginNow);
