@@ -169,9 +169,9 @@ public class EnemySpawn : MonoBehaviour {
 			{
 				if(waveInfo.segments<=0)
 				{
-					// Guards the division below; waveSegment was already read, so a zero segment
-					// count still yields times from the range -1..0.
+					// Guards the division below, and the countdown restarts from the guarded count.
 					waveInfo.segments=1;
+					waveSegment=waveInfo.segments;
 				}
 				// Each enemy gets a random time inside its segment; segments count down and wrap,
 				// so times cycle through the duration.

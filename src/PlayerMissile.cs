@@ -31,9 +31,9 @@ public class PlayerMissile : PlayerBullet {
 		if(target)
 		{
 			// Elapsed time times speed, divided by the starting distance, gives the fraction of
-			// the trip done. Past 1, Slerp clamps to the target.
+			// the trip done, clamped to 1 so the height lands on the target as Slerp does.
 			float distCovered = (Time.time - startTime);
-			float fracJourney = distCovered * m_speed / journeyLength;
+			float fracJourney = Mathf.Clamp01(distCovered * m_speed / journeyLength);
 
 			Vector3 center = Vector3.Slerp(m_transform.position,targetTrans.position,fracJourney);
 			float posY = m_transform.position.y + (targetTrans.position.y-m_transform.position.y)*fracJourney;

@@ -141,8 +141,8 @@ public class SHTransformUpload : SHTransform
         string token = WWW.EscapeURL(data.accessToken);
         string nick = WWW.EscapeURL(data.facebookNick);
         // The access token and nickname are escaped; facebookID and friendsJson are not. {2:f}
-        // prints expireDate with two decimals.
-        var fields = string.Format("facebookuid={0:s}&accesstoken={1:s}&expirationdate={2:f}" +
+        // prints expireDate with two decimals and a dot, whatever the device's locale.
+        var fields = string.Format(System.Globalization.CultureInfo.InvariantCulture, "facebookuid={0:s}&accesstoken={1:s}&expirationdate={2:f}" +
                                     "&fbuids={3:s}&nickname={4:s}", 
                         data.facebookID, token, data.expireDate, data.friendsJson, nick);
         fields += "&"+SHURL.commonPostFields(data);

@@ -23,7 +23,7 @@ public class ShopBarInit : MonoBehaviour {
         }
 
         if (item.type == CurrencyType.gold) {
-            costLabel.text = item.cost.ToString("0");
+            costLabel.text = item.cost.ToString("0.00");
             icon.spriteName = moneyIcon;
 
             buyButton.normalSprite = "button_gm1";
@@ -33,7 +33,7 @@ public class ShopBarInit : MonoBehaviour {
             buyButton.enabled = false;
             buyButton.enabled = true;
         } else {
-            costLabel.text = item.cost.ToString("0.00");
+            costLabel.text = item.cost.ToString("0");
             icon.spriteName = goldIcon;
         }
     }

@@ -34,6 +34,8 @@ public class Transition : MonoBehaviour {
 			}
 			else 
 			{
+				// Alpha ends at 0, in case the last frame stopped partway.
+				sprite.color = new Color(1,1,1,0);
 				isRunning = false;
 			}
 
@@ -42,8 +44,7 @@ public class Transition : MonoBehaviour {
 				halfCalled = true;
 				halfCallback();
 			}
-			// The end callback runs at most once and forces alpha to 0, in case the last frame
-			// stopped partway.
+			// The end callback runs at most once.
 			if(timer >= halfTime*2 && !endCalled && endCallback != null)
 			{
 				sprite.color = new Color(1,1,1,0);

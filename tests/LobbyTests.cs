@@ -213,8 +213,8 @@ namespace Tests
 				+ "show MessageBox(Clone)/Title\nshow Panel\n");
 			string items = After(o, "show Items");
 			Assert.Equal(7, Regex.Matches(items, "ShopBar\\(Clone\\)").Count);
-			foreach (string bar in new[] { "Cost \"1\"\n\\s*Value \"10\"", "Cost \"5\"\n\\s*Value \"50x\\[FF0000\\]120%\\[-\\]=60\"",
-				"Cost \"5.00\"\n\\s*Value \"1,000\"", "Cost \"25.00\"\n\\s*Value \"5000x\\[FF0000\\]120%\\[-\\]=6000\"" })
+			foreach (string bar in new[] { "Cost \"1.00\"\n\\s*Value \"10\"", "Cost \"5.00\"\n\\s*Value \"50x\\[FF0000\\]120%\\[-\\]=60\"",
+				"Cost \"5\"\n\\s*Value \"1,000\"", "Cost \"25\"\n\\s*Value \"5000x\\[FF0000\\]120%\\[-\\]=6000\"" })
 				Assert.Matches(bar, items);
 			Assert.Contains("\"would you like to convert 5 golds into 1000 cash?\"", After(o, "show MessageBox(Clone)/Message"));
 			foreach (string panel in new[] { After(o, "show Panel"), After(o, "show Panel", 1), After(HostRun.Run(dir, Lobby + "show Panel\n"), "show Panel") }) {
