@@ -1,14 +1,13 @@
 using UnityEngine;
 using System;
-using JSONData = LitJson.JsonData;
-using JsonMapper = LitJson.JsonMapper;
+using LitJson;
 
 /// <summary>
 /// Static helpers that turn server JSON replies into the SHRcv result objects; each parse method
 /// fills its result even when optional sections are absent.
 /// </summary>
 public class SHJsonParser {
-	private static void parseUser(JSONData data, out SHUserInfo result) {
+	private static void parseUser(JsonData data, out SHUserInfo result) {
 		result = null;
 	}
 	
@@ -16,7 +15,7 @@ public class SHJsonParser {
 	/// Leaves result null when the key is missing, so callers must null-check game and friend
 	/// entries.
 	/// </summary>
-	private static void parseGame(JSONData data, out SHUserGame result) {
+	private static void parseGame(JsonData data, out SHUserGame result) {
 		result = null;
 		if (null == data || data.GetJsonType().Equals(LitJson.JsonType.None)) {
 			Debug.Log(">>>>json data is null or the key is not exist!![parseGame]");
@@ -36,13 +35,13 @@ public class SHJsonParser {
 		result.Wins = (uint)((long)data["WIN_COUNT"]);
 		result.Plays = (uint)((long)data["PLAY_COUNT"]);
 		// FBUID is optional; it stays at its default when the key is absent.
-		JSONData fbuidJson = data["FACEBOOK_UID"];
+		JsonData fbuidJson = data["FACEBOOK_UID"];
 		if (null != fbuidJson && !fbuidJson.GetJsonType().Equals(LitJson.JsonType.None)) {
 			result.FBUID = (ulong)(double)fbuidJson;
 		}
 	}
 	
-	private static void parseAppVersion(JSONData data, out SHAppVersion result) {
+	private static void parseAppVersion(JsonData data, out SHAppVersion result) {
 		result = null;
 		if (null == data || data.GetJsonType().Equals(LitJson.JsonType.None)) {
 			Debug.Log(">>>>json data is null or the key is not exist!![parseAppVersion]");
@@ -56,19 +55,19 @@ public class SHJsonParser {
 		result.downloadURL = (string)data["DL_URL"];
 	}
 	
-	private static void parseAD(JSONData data, out SHAD result) {
+	private static void parseAD(JsonData data, out SHAD result) {
 		result = null;
 	}
 	
-	private static void parseStageInfo(JSONData data, out SHStageInfo result) {
+	private static void parseStageInfo(JsonData data, out SHStageInfo result) {
 		result = null;
 	}
 	
-	private static void parseTapjoyConfig(JSONData data, out SHTapjoyConfig result) {
+	private static void parseTapjoyConfig(JsonData data, out SHTapjoyConfig result) {
 		result = null;
 	}
 	
-	private static void parseChartboostConfig(JSONData data, out SHChartboostConfig result) {
+	private static void parseChartboostConfig(JsonData data, out SHChartboostConfig result) {
 		result = null;
 		// Leaves result null when the section is missing, matching the other parsers.
 		if (null == data || data.GetJsonType().Equals(LitJson.JsonType.None)) {
@@ -86,9 +85,9 @@ public class SHJsonParser {
 	/// Fills message and status from the RESULT object and returns the whole reply, so callers read
 	/// their own keys from the top level rather than from RESULT.
 	/// </summary>
-	public static JSONData parseResult(string json, SHRcv result) {
-		JSONData dataRcv = JsonMapper.ToObject(json);
-		JSONData data = dataRcv["RESULT"];
+	public static JsonData parseResult(string json, SHRcv result) {
+		JsonData dataRcv = JsonMapper.ToObject(json);
+		JsonData data = dataRcv["RESULT"];
 		result.message = (string)data["MSG"];
 		result.status = ((bool)data["STATUS"]) ? SHStatus.statusSuccess : SHStatus.statusFailed;
 		return dataRcv;
@@ -100,7 +99,7 @@ public class SHJsonParser {
 	/// </summary>
 	public static void parseLogin(string json, out SHRcvLogin result) {
 		result = new SHRcvLogin();
-		JSONData data = parseResult(json, result);
+		JsonData data = parseResult(json, result);
 		parseAD(data["SYS_OPENMESS_INFO"], out result.ad);
 		parseUser(data["USER_INFO"], out result.user);
 		parseGame(data["USER_GAMEINFO"], out result.game);
@@ -114,15 +113,15 @@ public class SHJsonParser {
 	
 	public static void parseIapVerify(string json, out SHRcvIapVerify result) {
 		result = new SHRcvIapVerify();
-		JSONData data = parseResult(json, result);
+		JsonData data = parseResult(json, result);
 		result.result = (SHTypeIapVerify)((int)data["VALIDATE"]);
 	}
 
 	public static void parseFacebookBind(string json, out SHRcvFacebookBind result) {
 		result = new SHRcvFacebookBind();
-		JSONData data = parseResult(json, result);
+		JsonData data = parseResult(json, result);
 		parseGame(data["USER_GAMEINFO"], out result.game);
-		JSONData jsonNewFriends = data["NEW_FRIENDS"];
+		JsonData jsonNewFriends = data["NEW_FRIENDS"];
 		// friends stays null when the list is missing or empty, never a zero-length array.
 		if (null != jsonNewFriends
 		    && !jsonNewFriends.GetJsonType().Equals(LitJson.JsonType.None)
@@ -140,8 +139,8 @@ public class SHJsonParser {
 	
 	public static void parseLifeAsk(string json, out SHRcvLifeAsk result) {
 		result = new SHRcvLifeAsk();
-		JSONData data = parseResult(json, result);
-		JSONData jsonFriends = data["FRIENDS"];
+		JsonData data = parseResult(json, result);
+		JsonData jsonFriends = data["FRIENDS"];
 		if (null != jsonFriends
 		    && !jsonFriends.GetJsonType().Equals(LitJson.JsonType.None)
 		    && jsonFriends.Count > 0
@@ -157,8 +156,8 @@ public class SHJsonParser {
 	
 	public static void parseLifeReceives(string json, out SHRcvLives result) {
 		result = new SHRcvLives();
-		JSONData data = parseResult(json, result);
-		JSONData jsonFriends = data["FRIENDS"];
+		JsonData data = parseResult(json, result);
+		JsonData jsonFriends = data["FRIENDS"];
 		if (null != jsonFriends
 		    && !jsonFriends.GetJsonType().Equals(LitJson.JsonType.None)
 		    && jsonFriends.Count > 0
@@ -174,7 +173,7 @@ public class SHJsonParser {
 	
 	public static void parseLifeConfirms(string json, out SHRcvLifeConfirms result) {
 		result = new SHRcvLifeConfirms();
-		JSONData data = parseResult(json, result);
+		JsonData data = parseResult(json, result);
 		result.lives = (uint)((long)data["SUCCESS"]);
 	}
 }
