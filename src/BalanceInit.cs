@@ -56,7 +56,7 @@ public class BalanceInit : MonoBehaviour
 		};
 		
 		// Passing null starts the chain by showing the first label, with no handler to remove.
-		AnimaionDidFinishedCallback(null);
+		AnimationDidFinishedCallback(null);
 		
 	}
 	
@@ -64,17 +64,17 @@ public class BalanceInit : MonoBehaviour
 	/// When a label's animation finishes, its handler is removed and the next label is subscribed
 	/// and shown. The chain stops once the list is empty.
 	/// </summary>
-	void AnimaionDidFinishedCallback(SHAnimationDigital ani)
+	void AnimationDidFinishedCallback(SHAnimationDigital ani)
 	{
 		if (null != ani)
 		{
-			ani.animationEvent -= new AnimaionDidFinished(AnimaionDidFinishedCallback);
+			ani.animationEvent -= new AnimaionDidFinished(AnimationDidFinishedCallback);
 		}
 		
 		if (0 < sequences.Count)
 		{
 			SHAnimationDigital newAni = sequences[0];
-			newAni.animationEvent += new AnimaionDidFinished(AnimaionDidFinishedCallback);
+			newAni.animationEvent += new AnimaionDidFinished(AnimationDidFinishedCallback);
 			newAni.gameObject.SetActive(true);
 			
 			sequences.RemoveAt(0);

@@ -36,7 +36,7 @@ public class ButtonAskFriend : MonoBehaviour {
     private void FBLoginDelegateCallback(string error, string uid, string nick, string avatar, string gender, string accessToken, double expirationDate)
     {
 		// The loading box is closed on both success and error.
-		SHLoadingBox.DestoryLoadingBox();
+		SHLoadingBox.DestroyLoadingBox();
         if (string.IsNullOrEmpty(error))
         {
             SendAppRequest();

@@ -33,7 +33,7 @@ public class ButtonFacebook : MonoBehaviour {
 	
 	private void FBLoginDelegateCallback(string error, string uid, string nick, string avatar, string gender, string accessToken, double expirationDate)
 	{
-		SHLoadingBox.DestoryLoadingBox();
+		SHLoadingBox.DestroyLoadingBox();
 
 		if (PlayerPrefs.GetInt ("kNoAD") == 0) {
 			DDAD.showAD (true);

@@ -31,9 +31,9 @@ public class CameraControl : MonoBehaviour {
 		transform.position = target.position;		
 		transform.position -= currentRotation * Vector3.forward * distance;
 		
-		Vector3 tep2 = transform.position;
-		tep2.y = currentHeight;
-		transform.position = tep2 ;
+		Vector3 pos = transform.position;
+		pos.y = currentHeight;
+		transform.position = pos ;
 		
 		transform.LookAt (target);
 	

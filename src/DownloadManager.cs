@@ -48,7 +48,7 @@ public class DownloadManager : MonoBehaviour
 	/// <summary>
 	/// Starts working through the queue unless it is already running.
 	/// </summary>
-	public void Excute()
+	public void Execute()
 	{
 		if (!running) {
 			running = true;

@@ -168,25 +168,25 @@ public class Enemy : MonoBehaviour
             float returnAngle = Random.Range(ed.minReturnAngle, ed.maxReturnAngle) * Mathf.Deg2Rad;
 
             Vector3 spawnPos = m_transform.position;
-            Vector3 PassTarget = playerTrans.position + (spawnPos - playerTrans.position) * (flyRadius / spawnRadius);
+            Vector3 passTarget = playerTrans.position + (spawnPos - playerTrans.position) * (flyRadius / spawnRadius);
 
             //init keyPoints
             keySegments = 6;
             keyPoints = new Vector3[keySegments];
-            keyPoints[0] = PassTarget;
+            keyPoints[0] = passTarget;
             // Near the circle centre at height 10 to 15: the plane crosses over the player between
             // the leave and return legs.
             keyPoints[1] = new Vector3(0, Random.Range(10f, 15f), 0);
 
             float leaveEndAngle = initAngle + leaveAngle * dirLeave;
-            keyPoints[2] = new Vector3(flyRadius * Mathf.Cos(leaveEndAngle), PassTarget.y, flyRadius * Mathf.Sin(leaveEndAngle)) + offsetPathV();
+            keyPoints[2] = new Vector3(flyRadius * Mathf.Cos(leaveEndAngle), passTarget.y, flyRadius * Mathf.Sin(leaveEndAngle)) + offsetPathV();
             
             float returnEndAngle = leaveEndAngle + returnAngle * dirReturn;
-            keyPoints[3] = new Vector3(flyRadius * Mathf.Cos(returnEndAngle), PassTarget.y, flyRadius * Mathf.Sin(returnEndAngle)) + offsetPathV();
+            keyPoints[3] = new Vector3(flyRadius * Mathf.Cos(returnEndAngle), passTarget.y, flyRadius * Mathf.Sin(returnEndAngle)) + offsetPathV();
             
             keyPoints[4] = new Vector3(0, Random.Range(10f, 15f), 0);
             float endAngle = returnEndAngle - leaveAngle * dirLeave;
-            keyPoints[5] = new Vector3(flyRadius * Mathf.Cos(endAngle), PassTarget.y, flyRadius * Mathf.Sin(endAngle)) + offsetPathV();
+            keyPoints[5] = new Vector3(flyRadius * Mathf.Cos(endAngle), passTarget.y, flyRadius * Mathf.Sin(endAngle)) + offsetPathV();
 
             for (int i = 0; i <= keySegments - 1; i++)
             {
@@ -218,7 +218,7 @@ public class Enemy : MonoBehaviour
             dt = ed.speed / (dist * FPS);
             for (float t = 0; t < 1.0f; t += dt)
             {
-                Vector3 endPos = new Vector3(spawnRadius * Mathf.Cos(endAngle), PassTarget.y, spawnRadius * Mathf.Sin(endAngle));
+                Vector3 endPos = new Vector3(spawnRadius * Mathf.Cos(endAngle), passTarget.y, spawnRadius * Mathf.Sin(endAngle));
                 // Cut-in is shaped by the closing end point and the first key points, so it blends
                 // into the loop.
                 Vector3 pos = cubicInterpolate(endPos, spawnPos, keyPoints[1], keyPoints[2], t);
@@ -298,12 +298,12 @@ public class Enemy : MonoBehaviour
                 if (ed.pathType != PathType.I)
                     shootFrom = m_transform.position + m_transform.forward * 5f;
 
-                Vector3 dirInerval = target - shootFrom;
+                Vector3 shootDir = target - shootFrom;
                 // Fire only within 35 degrees of the nose and within shootRange times the fly
                 // radius. Straight-in planes instead fire only once they reach the end of their
                 // cut-in and the game is running.
-                bool isShoot = Vector3.Angle(dirInerval, m_transform.forward) <= 35.0f;
-                bool isDist = dirInerval.magnitude <= flyRadius * ed.shootRange;
+                bool isShoot = Vector3.Angle(shootDir, m_transform.forward) <= 35.0f;
+                bool isDist = shootDir.magnitude <= flyRadius * ed.shootRange;
                 if (ed.pathType == PathType.I)
                 {
                     isShoot = GameManager.Instance.gameStatus == GameStatus.running;
@@ -313,7 +313,7 @@ public class Enemy : MonoBehaviour
                 {
                     m_shootTimer = ed.shootCD;
 
-                    GameObject bullet = (GameObject)Instantiate(bulletPrefab, shootFrom, Quaternion.LookRotation(dirInerval));
+                    GameObject bullet = (GameObject)Instantiate(bulletPrefab, shootFrom, Quaternion.LookRotation(shootDir));
                     // A shot carries damage only with probability accuracy; a miss is still fired
                     // but has zero power.
                     bullet.GetComponent<EnemyBullet>().m_power = ed.accuracy > Random.value ? ed.attack : 0;
@@ -324,16 +324,16 @@ public class Enemy : MonoBehaviour
 
             // Number of sampled points to advance this frame, at least 1, so a very short frame
             // still moves the plane. Example: deltaTime 0.02 gives 6 points.
-            int counte2 = Mathf.RoundToInt(Time.deltaTime * FPS);
-            if (counte2 < 1)
+            int pointStep = Mathf.RoundToInt(Time.deltaTime * FPS);
+            if (pointStep < 1)
             {
-                counte2 = 1;
+                pointStep = 1;
             }
 
             if (cutInID <= cutInPoints.Count - 2)
             {
                 Vector3 oldPos = (Vector3)cutInPoints[cutInID];
-                cutInID += counte2;
+                cutInID += pointStep;
                 if (cutInID >= cutInPoints.Count)
                 {
                     cutInID = cutInPoints.Count - 1;
@@ -347,7 +347,7 @@ public class Enemy : MonoBehaviour
             else if (detailPoints.Count > 0)
             {
                 Vector3 oldPos = (Vector3)detailPoints[detailID];
-                detailID += counte2;
+                detailID += pointStep;
                 if (detailID >= detailPoints.Count)
                 {
                     // The loop wraps back to the start, so Circle and V paths repeat forever after
@@ -380,17 +380,17 @@ public class Enemy : MonoBehaviour
                 fly(oldPos, pos);
             }
 
-            float diatance = (playerTrans.position - m_transform.position).magnitude;
+            float passDistance = (playerTrans.position - m_transform.position).magnitude;
             // Fly-by sound plays once on entering 20 units; it is re-armed only after passing
             // beyond 30, which stops it from repeating at the boundary.
-            if (!isPassing && diatance < 20)
+            if (!isPassing && passDistance < 20)
             {
                 isPassing = true;
 
                 NGUITools.PlaySound(GameManager.Instance.enemyPass);
             }
 
-            if (diatance > 30)
+            if (passDistance > 30)
             {
                 isPassing = false;
             }
@@ -625,18 +625,18 @@ public class Enemy : MonoBehaviour
                 m_transform.position + new Vector3(position_x, position_y, position_z),
                 ForceMode.Impulse);
 
-            string real_name = "LeftWing";
-            int name = Random.Range(0, 3);
-            if (name == 1)
+            string partName = "LeftWing";
+            int partIndex = Random.Range(0, 3);
+            if (partIndex == 1)
             {
-                real_name = "RightWing";
+                partName = "RightWing";
             }
-            else if (name == 2)
+            else if (partIndex == 2)
             {
-                real_name = "Tail";
+                partName = "Tail";
             }
             // Detach one random part so it flies off with its own rigidbody.
-            Transform piece = m_transform.Find(real_name);
+            Transform piece = m_transform.Find(partName);
             piece.parent = null;
 
             piece.gameObject.AddComponent<AutoDestroy>();
@@ -671,8 +671,8 @@ public class Enemy : MonoBehaviour
 
             for (int i = 0; i < 10; i++)
             {
-                int num = Random.Range(0, 5);
-                GameObject go = (GameObject)Instantiate(Resources.Load("Prefabs/EnemyPiece" + num), m_transform.position, Quaternion.identity);
+                int pieceIndex = Random.Range(0, 5);
+                GameObject go = (GameObject)Instantiate(Resources.Load("Prefabs/EnemyPiece" + pieceIndex), m_transform.position, Quaternion.identity);
                 float m_scale = Random.Range(1.0f, 2.0f);
                 go.transform.localScale = new Vector3(m_scale, m_scale, m_scale);
                 float m_quality = 1;

@@ -58,27 +58,27 @@ public class EnemySpawn : MonoBehaviour {
 
 					if(canSpawn)
 					{
-						int i= waveAppearInfo[waveEnemyNO].enemyIndex;
+						int enemyIndex= waveAppearInfo[waveEnemyNO].enemyIndex;
 						
 						EnemyData ed;
-						PSJsonParser.parseEnemy("enemy_"+i, out ed);
+						PSJsonParser.parseEnemy("enemy_"+enemyIndex, out ed);
 						
-						GameObject EnemyCarrier = Instantiate(Resources.Load("Prefabs/Enemy"+ed.enemyGID), Vector3.zero, Quaternion.identity) as GameObject;
-						EnemyCarrier.transform.localPosition = waveAppearInfo[waveEnemyNO].appearPos;
+						GameObject enemy = Instantiate(Resources.Load("Prefabs/Enemy"+ed.enemyGID), Vector3.zero, Quaternion.identity) as GameObject;
+						enemy.transform.localPosition = waveAppearInfo[waveEnemyNO].appearPos;
 						if(ed.pathType == PathType.I)
 						{
-							EnemyCarrier.transform.localPosition = new Vector3(EnemyCarrier.transform.localPosition.x, -9.0f, EnemyCarrier.transform.localPosition.z);
+							enemy.transform.localPosition = new Vector3(enemy.transform.localPosition.x, -9.0f, enemy.transform.localPosition.z);
 						}
 						
-						EnemyCarrier.transform.localScale = Vector3.one;
-						EnemyCarrier.transform.localRotation = Quaternion.identity;
-						EnemyCarrier.GetComponent<Enemy>().ed = ed;
-						EnemyCarrier.GetComponent<Enemy>().enemyID=i;
-						EnemyCarrier.GetComponent<Enemy>().initAngle = waveAppearInfo[waveEnemyNO].appearAngle;
-						EnemyCarrier.GetComponent<Enemy>().spawnRadius = waveAppearInfo[waveEnemyNO].appearRadius;
-						EnemyCarrier.GetComponent<Enemy>().dirCut = waveAppearInfo[waveEnemyNO].dirCut;
-						EnemyCarrier.GetComponent<Enemy>().dirLeave = waveAppearInfo[waveEnemyNO].dirLeave;
-						EnemyCarrier.GetComponent<Enemy>().dirReturn = waveAppearInfo[waveEnemyNO].dirReturn;
+						enemy.transform.localScale = Vector3.one;
+						enemy.transform.localRotation = Quaternion.identity;
+						enemy.GetComponent<Enemy>().ed = ed;
+						enemy.GetComponent<Enemy>().enemyID=enemyIndex;
+						enemy.GetComponent<Enemy>().initAngle = waveAppearInfo[waveEnemyNO].appearAngle;
+						enemy.GetComponent<Enemy>().spawnRadius = waveAppearInfo[waveEnemyNO].appearRadius;
+						enemy.GetComponent<Enemy>().dirCut = waveAppearInfo[waveEnemyNO].dirCut;
+						enemy.GetComponent<Enemy>().dirLeave = waveAppearInfo[waveEnemyNO].dirLeave;
+						enemy.GetComponent<Enemy>().dirReturn = waveAppearInfo[waveEnemyNO].dirReturn;
 						
 						if(waveEnemyNO>=(waveAppearInfo.Count-1))
 						{
@@ -135,16 +135,16 @@ public class EnemySpawn : MonoBehaviour {
 		
 		int waveSegment = waveInfo.segments;
 		
-		float		random				= Random.value*2.0f*Mathf.PI;
+		float		baseAngle			= Random.value*2.0f*Mathf.PI;
 		float		dirCut				= (Random.value>0.5f)	? 1.0f	: -1.0f;
 		float		dirLeave			= (Random.value>0.5f)	? 1.0f	: -1.0f;
 		float		dirReturn			= (Random.value>0.5f)	? 1.0f	: -1.0f;
-		// oyy lies in the bottom tenth of the height band and yyy in the top tenth, so a column
-		// climbing from oyy or descending from yyy stays mostly inside the band.
-		float		oyy					= Random.Range(minY, minY+(maxY-minY)*0.1f);
-		float		yyy					= Random.Range(minY+(maxY-minY)*0.9f, maxY);
+		// lowStartY lies in the bottom tenth of the height band and highStartY in the top tenth, so a
+		// column climbing from lowStartY or descending from highStartY stays mostly inside the band.
+		float		lowStartY			= Random.Range(minY, minY+(maxY-minY)*0.1f);
+		float		highStartY			= Random.Range(minY+(maxY-minY)*0.9f, maxY);
 		float		Range_dy			= Random.Range(15.0f, 18.0f);
-		bool		rand_dy				= (Random.value>0.5f)?true:false;
+		bool		climbs				= (Random.value>0.5f)?true:false;
 		float		randY				= randomY();
 		float		Range_r				= RadarRadius*Random.Range(0.9f, 1.0f);
 		float		Range_da			= Random.Range(18.0f, 24.0f)*Mathf.Deg2Rad;
@@ -196,16 +196,16 @@ public class EnemySpawn : MonoBehaviour {
 			else if(waveInfo.formation == Formation.arc)
 			{
 				oneEnemyInfo.appearTime		=waveInfo.durationTime*(i+1)/totalEnemy.Count;
-				oneEnemyInfo.appearAngle	=random + Range_da*i*dirPos;
+				oneEnemyInfo.appearAngle	=baseAngle + Range_da*i*dirPos;
 				oneEnemyInfo.appearRadius	=Range_r;
 				oneEnemyInfo.appearPos		=new Vector3(oneEnemyInfo.appearRadius*Mathf.Cos(oneEnemyInfo.appearAngle), randY, oneEnemyInfo.appearRadius*Mathf.Sin(oneEnemyInfo.appearAngle));
 			}
 			else if(waveInfo.formation == Formation.line)
 			{
 				oneEnemyInfo.appearTime		=waveInfo.durationTime*(i+1)/totalEnemy.Count;
-				oneEnemyInfo.appearAngle	=random;
+				oneEnemyInfo.appearAngle	=baseAngle;
 				oneEnemyInfo.appearRadius	=RadarRadius-dya*i;
-				float dy					=rand_dy?(oyy+Range_dy*i):(yyy-Range_dy*i);
+				float dy					=climbs?(lowStartY+Range_dy*i):(highStartY-Range_dy*i);
 				dy							= Mathf.Clamp(dy, minY, maxY);
 				oneEnemyInfo.appearPos		=new Vector3(oneEnemyInfo.appearRadius*Mathf.Cos(oneEnemyInfo.appearAngle), dy, oneEnemyInfo.appearRadius*Mathf.Sin(oneEnemyInfo.appearAngle));
 			}
@@ -225,10 +225,10 @@ public class EnemySpawn : MonoBehaviour {
 				float r						=(y-da*i);
 				float eta					=Mathf.Atan(r/x);
 				
-				oneEnemyInfo.appearAngle	=a-eta+random;
+				oneEnemyInfo.appearAngle	=a-eta+baseAngle;
 				oneEnemyInfo.appearRadius	=Mathf.Sqrt(r*r+x*x);
 				
-				float dy					=rand_dy?(oyy+Range_dy*i):(yyy-Range_dy*i);
+				float dy					=climbs?(lowStartY+Range_dy*i):(highStartY-Range_dy*i);
 				dy							= Mathf.Clamp(dy, minY, maxY);
 				oneEnemyInfo.appearPos		=new Vector3(oneEnemyInfo.appearRadius*Mathf.Cos(oneEnemyInfo.appearAngle), dy, oneEnemyInfo.appearRadius*Mathf.Sin(oneEnemyInfo.appearAngle));
 			}
@@ -264,10 +264,10 @@ public class EnemySpawn : MonoBehaviour {
 				float edge					=d*Mathf.Tan(Range_ga)*Mathf.Sign(ii);
 				float eta					=Mathf.Atan(edge/(_l+d));
 				
-				oneEnemyInfo.appearAngle	=random+eta;
+				oneEnemyInfo.appearAngle	=baseAngle+eta;
 				oneEnemyInfo.appearRadius	=Mathf.Sqrt((_l+d)*(_l+d)+edge*edge);
 				
-				float dy					=rand_dy?(oyy+Range_dy*Mathf.Abs(ii)):(yyy-Range_dy*Mathf.Abs(ii));
+				float dy					=climbs?(lowStartY+Range_dy*Mathf.Abs(ii)):(highStartY-Range_dy*Mathf.Abs(ii));
 				dy							= Mathf.Clamp(dy, minY, maxY);
 				oneEnemyInfo.appearPos		=new Vector3(oneEnemyInfo.appearRadius*Mathf.Cos(oneEnemyInfo.appearAngle), dy, oneEnemyInfo.appearRadius*Mathf.Sin(oneEnemyInfo.appearAngle));
 			}

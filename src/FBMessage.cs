@@ -89,11 +89,11 @@ public class FBMessage : MonoBehaviour
 		if (null != friends && friends.Length > maxCells)
 		{
 			for (int index = 0; index < maxCells; ++index) {
-				int value = UnityEngine.Random.Range (index, friends.Length);
-				if (value != index) {
+				int swapIndex = UnityEngine.Random.Range (index, friends.Length);
+				if (swapIndex != index) {
 					SHUserGame user = friends [index];
-					friends [index] = friends [value];
-					friends [value] = user;
+					friends [index] = friends [swapIndex];
+					friends [swapIndex] = user;
 				}
 			}
 		}

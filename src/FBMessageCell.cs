@@ -54,7 +54,7 @@ public class FBMessageCell : MonoBehaviour
             {
                 DownloadManager dw = DownloadManager.instance;
                 dw.Push(new DownloadManager.Request(url, OnFinishDownload));
-                dw.Excute();
+                dw.Execute();
             }
         }
 	}

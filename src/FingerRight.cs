@@ -8,7 +8,7 @@ public class FingerRight : MonoBehaviour {
 	/// <summary>
 	/// Starts fully visible and fading out, then pulses alpha between 0 and 1 every kTime seconds.
 	/// </summary>
-	private bool	YtoN  = true;
+	private bool	fadingOut  = true;
 	private void Start () 
 	{
 		sprite = gameObject.GetComponent<UISprite>();
@@ -18,7 +18,7 @@ public class FingerRight : MonoBehaviour {
 	{
 		if(GameManager.Instance.gameStatus == GameStatus.paused)
 		{return;}
-		if(YtoN)
+		if(fadingOut)
 		{
 			timer -=Time.deltaTime;
 		}
@@ -28,11 +28,11 @@ public class FingerRight : MonoBehaviour {
 		}
 		if(timer>kTime)
 		{
-			YtoN = true;
+			fadingOut = true;
 		}
 		if(timer<0.0f)
 		{
-			YtoN = false;
+			fadingOut = false;
 		}
 		// Alpha can slightly exceed 0..1 for a frame after the timer overshoots.
 		sprite.color = new Color(1.0f, 1.0f, 1.0f, timer/kTime);

@@ -832,12 +832,12 @@ public class GameManager : MonoBehaviour
 		{
 			//查询关卡别的解锁情况，判断重试、下一关的弹窗区分
 			bool isLevelUnlocked = false;
-			int secUnlockIndex = curLevelID + 1;
+			int unlockIndex = curLevelID + 1;
 			// With no next level, isLevelUnlocked stays false and the dialog offers only a retry.
-			if(secUnlockIndex < 40)
+			if(unlockIndex < 40)
 			{
-				int stageIdTmp = secUnlockIndex / 10;
-				int levelIdTmp = secUnlockIndex % 10;
+				int stageIdTmp = unlockIndex / 10;
+				int levelIdTmp = unlockIndex % 10;
 				
 				isLevelUnlocked = SHUtility.isLevelUnlocked(stageIdTmp,levelIdTmp);
 			}

@@ -100,47 +100,47 @@ public class LaunchMissile : MonoBehaviour {
 			
 			GameObject[] enemies;
 			enemies = GameObject.FindGameObjectsWithTag("Enemy");
-			ArrayList HTargets = new ArrayList();
-			ArrayList VTargets = new ArrayList();
-			ArrayList OtherTargets = new ArrayList();
+			ArrayList targets = new ArrayList();
+			ArrayList visibleTargets = new ArrayList();
+			ArrayList otherTargets = new ArrayList();
 			
 			foreach(GameObject go in enemies)
 			{
 				// Enemies whose own renderer is hidden still count as visible when their "Body"
 				// child is on screen.
 				if (go.renderer!=null && go.renderer.isVisible)
-					VTargets.Add(go);
+					visibleTargets.Add(go);
 				else
 				if (go.transform.Find("Body")!=null
 						&& go.transform.Find("Body").renderer.isVisible)
-					VTargets.Add(go);					
+					visibleTargets.Add(go);					
 				else
-					OtherTargets.Add(go);
+					otherTargets.Add(go);
 			}
 			DistanceComparer comparer = new DistanceComparer();
-			Transform bulletBirthT = GameObject.Find(GameManager.Instance.playerCS.isCurLong?"LongMissile":"ShortMissile").transform;
-			comparer.playerPos = bulletBirthT.position;
-			VTargets.Sort(comparer);
-			OtherTargets.Sort(comparer);
+			Transform launchPoint = GameObject.Find(GameManager.Instance.playerCS.isCurLong?"LongMissile":"ShortMissile").transform;
+			comparer.playerPos = launchPoint.position;
+			visibleTargets.Sort(comparer);
+			otherTargets.Sort(comparer);
 			// Visible enemies come first, each group nearest first, so the first missiles go to
 			// what the player can see.
-			for (var i = 0; i < VTargets.Count; i++)
+			for (var i = 0; i < visibleTargets.Count; i++)
 			{
-				HTargets.Add(VTargets[i]);
+				targets.Add(visibleTargets[i]);
 			}
-			for (var i = 0; i < OtherTargets.Count; i++)
+			for (var i = 0; i < otherTargets.Count; i++)
 			{
-				HTargets.Add(OtherTargets[i]);				
+				targets.Add(otherTargets[i]);				
 			}
 
 			for (int i=0; i<missileSlots; i++)
 			{
-				var newMissile = Instantiate(missilePrefab, bulletBirthT.position, bulletBirthT.rotation) as GameObject;
+				var newMissile = Instantiate(missilePrefab, launchPoint.position, launchPoint.rotation) as GameObject;
 				// Missiles beyond the number of enemies are still spawned but get no target.
-				if (i<HTargets.Count)	// Locked HTarget
+				if (i<targets.Count)	// Locked target
 				{
-					GameObject hTarget = (GameObject) HTargets[i];
-					newMissile.GetComponent<PlayerMissile>().target = hTarget;
+					GameObject target = (GameObject) targets[i];
+					newMissile.GetComponent<PlayerMissile>().target = target;
 					newMissile.GetComponent<PlayerMissile>().m_power = 20.0f*GameManager.Instance.levelInfo.bloodFactor;
 				}
 			}

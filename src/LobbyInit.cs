@@ -88,7 +88,7 @@ public class LobbyInit : MonoBehaviour
         return false;
     }
 
-    static int popTimes = 0;
+    static int lastDailyPopTime = 0;
 
     /// <summary>
     /// At most one daily friend prompt per 24 hours, and only while Facebook is bound and its
@@ -103,13 +103,13 @@ public class LobbyInit : MonoBehaviour
         int lastTime = PlayerPrefs.GetInt("kDailySent");
         int unixTime = (int)SHUtility.ConvertToUnixTimestamp(DateTime.Now);
 
-        if (unixTime - lastTime >= 24 * 60 * 60 && unixTime - popTimes >= 24 * 60 * 60)
+        if (unixTime - lastTime >= 24 * 60 * 60 && unixTime - lastDailyPopTime >= 24 * 60 * 60)
         {
             SHUserGame[] friends = SHFacebook.Instance.GetUsers();
             if (null != friends)
             {
-                // popTimes is static, so the limit holds across lobby reloads within a session.
-                popTimes = (int)SHUtility.ConvertToUnixTimestamp(DateTime.Now);
+                // lastDailyPopTime is static, so the limit holds across lobby reloads within a session.
+                lastDailyPopTime = (int)SHUtility.ConvertToUnixTimestamp(DateTime.Now);
                 SHUtility.PopMissleMessageDlg(friends, FBMessageType.sendFB, null);
             }
         }

@@ -174,8 +174,8 @@ public class PSJsonParser
 		TextAsset jsonAsset = Resources.Load("DataFiles/"+filename) as TextAsset;
 		if (jsonAsset != null)
 		{
-			LitJson.JsonData jsonvale = LitJson.JsonMapper.ToObject(jsonAsset.text);
-			parseEnemy(jsonvale, out result);
+			LitJson.JsonData jsonValue = LitJson.JsonMapper.ToObject(jsonAsset.text);
+			parseEnemy(jsonValue, out result);
 		}
 	}
 	
@@ -186,8 +186,8 @@ public class PSJsonParser
 		TextAsset jsonAsset = Resources.Load("DataFiles/"+filename) as TextAsset;
 		if (jsonAsset != null)
 		{
-			LitJson.JsonData jsonvale = LitJson.JsonMapper.ToObject(jsonAsset.text);
-			parseLevel(jsonvale, out result);
+			LitJson.JsonData jsonValue = LitJson.JsonMapper.ToObject(jsonAsset.text);
+			parseLevel(jsonValue, out result);
 		}
 	}	
 	
@@ -202,16 +202,16 @@ public class PSJsonParser
 		if (System.IO.File.Exists(fullPath))
 		{
 			string jsonString = System.IO.File.ReadAllText(fullPath);
-			LitJson.JsonData jsonvale = LitJson.JsonMapper.ToObject(jsonString);
-			parseGun(jsonvale, out result);
+			LitJson.JsonData jsonValue = LitJson.JsonMapper.ToObject(jsonString);
+			parseGun(jsonValue, out result);
 		}
 		else
 		{
 			TextAsset jsonAsset = Resources.Load("DataFiles/"+filename) as TextAsset;
 			if (jsonAsset != null)
 			{
-				LitJson.JsonData jsonvale = LitJson.JsonMapper.ToObject(jsonAsset.text);
-				parseGun(jsonvale, out result);
+				LitJson.JsonData jsonValue = LitJson.JsonMapper.ToObject(jsonAsset.text);
+				parseGun(jsonValue, out result);
 			}
 		}
 	}	

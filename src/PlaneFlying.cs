@@ -32,7 +32,7 @@ public class PlaneFlying : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 localPosiotn = cachedTrans.localPosition;
+        Vector3 localPosition = cachedTrans.localPosition;
         Vector3 localRotation = cachedTrans.localEulerAngles;
 
         // Euler z comes back in 0..360; values above the limit are mapped to negative, so 359
@@ -58,15 +58,15 @@ public class PlaneFlying : MonoBehaviour
         localRotation.z = curRotation;
         cachedTrans.localEulerAngles = localRotation;
 
-        if ((positionFlag > 0 && localPosiotn.y < position) ||
-            (positionFlag < 0 && localPosiotn.y > -position))
+        if ((positionFlag > 0 && localPosition.y < position) ||
+            (positionFlag < 0 && localPosition.y > -position))
         {
-            localPosiotn.y += Time.deltaTime * positionPerSec * positionFlag;
+            localPosition.y += Time.deltaTime * positionPerSec * positionFlag;
         }
         else
         {
             positionFlag = positionFlag * -1;
         }
-        cachedTrans.localPosition = localPosiotn;
+        cachedTrans.localPosition = localPosition;
     }
 }

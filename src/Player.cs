@@ -50,14 +50,14 @@ public class Player : MonoBehaviour {
 		PSJsonParser.parseGun("gun_"+longGunID, out longGunInfo);
 		
 		//Long gun
-		GameObject shortGun = Instantiate(Resources.Load("Prefabs/Gun"+longGunID), Vector3.zero, Quaternion.identity) as GameObject;
-		shortGun.transform.parent = transform.Find("TurretLong/BarrelsLong/LongGun");
-		shortGun.transform.localScale = Vector3.one;
-		shortGun.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-		shortGun.transform.localRotation = Quaternion.identity;
+		GameObject longGun = Instantiate(Resources.Load("Prefabs/Gun"+longGunID), Vector3.zero, Quaternion.identity) as GameObject;
+		longGun.transform.parent = transform.Find("TurretLong/BarrelsLong/LongGun");
+		longGun.transform.localScale = Vector3.one;
+		longGun.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+		longGun.transform.localRotation = Quaternion.identity;
 
 		// The long gun has one barrel, named "Barrel", which holds the shooting script.
-		PlayerShoot longGunShoot = shortGun.transform.Find("Barrel").GetComponent<PlayerShoot>();
+		PlayerShoot longGunShoot = longGun.transform.Find("Barrel").GetComponent<PlayerShoot>();
 		
 		longGunShoot.gunID = longGunID;
 		
@@ -77,20 +77,20 @@ public class Player : MonoBehaviour {
 		}
 		
 		//Short gun
-		GameObject longGun = Instantiate(Resources.Load("Prefabs/Gun"+shortGunID), Vector3.zero, Quaternion.identity) as GameObject;
-		longGun.transform.parent = transform.Find("TurretShort/BarrelsShort/ShortGun");
-		longGun.transform.localScale = Vector3.one;
-		longGun.transform.localPosition = Vector3.zero;
-		longGun.transform.localRotation = Quaternion.identity;
+		GameObject shortGun = Instantiate(Resources.Load("Prefabs/Gun"+shortGunID), Vector3.zero, Quaternion.identity) as GameObject;
+		shortGun.transform.parent = transform.Find("TurretShort/BarrelsShort/ShortGun");
+		shortGun.transform.localScale = Vector3.one;
+		shortGun.transform.localPosition = Vector3.zero;
+		shortGun.transform.localRotation = Quaternion.identity;
 		
 		// The short gun prefab needs at least two children, each with a PlayerShoot. A child with
 		// negative local x counts as the left barrel.
 		for(int i=0; i<2; i++)
 		{
-			PlayerShoot shortGunShoot = longGun.transform.GetChild(i).GetComponent<PlayerShoot>();
+			PlayerShoot shortGunShoot = shortGun.transform.GetChild(i).GetComponent<PlayerShoot>();
 			shortGunShoot.gunID = shortGunID;
 			shortGunShoot.isThisLong = false;
-			shortGunShoot.isThisLeft = (longGun.transform.GetChild(i).localPosition.x < 0);
+			shortGunShoot.isThisLeft = (shortGun.transform.GetChild(i).localPosition.x < 0);
 			shortGunShoot.shootCD = (float)shortGunInfo.shootCD[shortGunInfo.shootCDLevel].value;
 			// The attack is halved because both barrels fire, so the pair deals one full attack.
 			shortGunShoot.attack = (float)shortGunInfo.attack[shortGunInfo.attackLevel].value * 0.5f;

@@ -32,8 +32,8 @@ public class PlayerMissile : PlayerBullet {
 		{
 			// Elapsed time times speed, divided by the starting distance, gives the fraction of
 			// the trip done, clamped to 1 so the height lands on the target as Slerp does.
-			float distCovered = (Time.time - startTime);
-			float fracJourney = Mathf.Clamp01(distCovered * m_speed / journeyLength);
+			float elapsed = (Time.time - startTime);
+			float fracJourney = Mathf.Clamp01(elapsed * m_speed / journeyLength);
 
 			Vector3 center = Vector3.Slerp(m_transform.position,targetTrans.position,fracJourney);
 			float posY = m_transform.position.y + (targetTrans.position.y-m_transform.position.y)*fracJourney;

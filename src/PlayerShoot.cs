@@ -262,9 +262,9 @@ public class PlayerShoot : MonoBehaviour {
 		
 		if(!isThisLong)
 		{
-			GameObject tempObject = Instantiate(shellPrefab, shellPos.position, m_transform.rotation) as GameObject;
+			GameObject shell = Instantiate(shellPrefab, shellPos.position, m_transform.rotation) as GameObject;
 			
-			tempObject.transform.localScale = Vector3.one*0.3f;
+			shell.transform.localScale = Vector3.one*0.3f;
 			
 			// Spent casings are ejected away from the barrel's side: left barrels push negative x.
 			float xForce = Random.Range(2f,3f)*((isThisLeft) ? -1:1);
@@ -275,19 +275,19 @@ public class PlayerShoot : MonoBehaviour {
 			float yTorque = Random.Range(1.5f, 2.5f);
 			float zTorque = Random.Range(1.5f ,2.5f);
 			
-			tempObject.rigidbody.AddRelativeForce(xForce, yForce, zForce, ForceMode.Impulse);
-			tempObject.rigidbody.AddRelativeTorque(xTorque, yTorque, zTorque, ForceMode.Impulse);
+			shell.rigidbody.AddRelativeForce(xForce, yForce, zForce, ForceMode.Impulse);
+			shell.rigidbody.AddRelativeTorque(xTorque, yTorque, zTorque, ForceMode.Impulse);
 		}
 		
-		GameObject tempGameObject = Instantiate(Resources.Load("Prefabs/GunFire"+Random.Range(0,3)), bulletPos.position,
+		GameObject gunFire = Instantiate(Resources.Load("Prefabs/GunFire"+Random.Range(0,3)), bulletPos.position,
 			Quaternion.identity) as GameObject;
-		tempGameObject.transform.parent = m_transform;
-		tempGameObject.transform.localEulerAngles = new Vector3(Random.Range(-1.0f,1.0f)*45, 90, 0);
+		gunFire.transform.parent = m_transform;
+		gunFire.transform.localEulerAngles = new Vector3(Random.Range(-1.0f,1.0f)*45, 90, 0);
 
-		tempGameObject.transform.localScale = Vector3.one*(isThisLong ? 1:0.7f);
+		gunFire.transform.localScale = Vector3.one*(isThisLong ? 1:0.7f);
 		// The flash is parented only to get local angles and scale, then unparented so it stays
 		// where it was fired.
-		tempGameObject.transform.parent = null;
+		gunFire.transform.parent = null;
 		
 		//숏건 라이트
 		if(!isThisLong)

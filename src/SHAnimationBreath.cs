@@ -25,9 +25,9 @@ public class SHAnimationBreath : MonoBehaviour
 
     void OnEnable()
     {
-        iTween[] randers = GetComponents<iTween>();
+        iTween[] tweens = GetComponents<iTween>();
 
-        foreach (iTween r in randers)
+        foreach (iTween r in tweens)
         {
             if (_name == r._name)
             {
@@ -38,9 +38,9 @@ public class SHAnimationBreath : MonoBehaviour
 
     void OnDisable()
     {
-        iTween[] randers = GetComponents<iTween>();
+        iTween[] tweens = GetComponents<iTween>();
 
-        foreach (iTween r in randers)
+        foreach (iTween r in tweens)
         {
             if ( _name == r._name )
             {

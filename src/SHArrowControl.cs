@@ -23,15 +23,15 @@ public class SHArrowControl :  MonoBehaviour
         }
     }
 
-    public virtual void ShitLeft()
+    public virtual void ShiftLeft()
     {
     }
 
-    public virtual void ShitRight()
+    public virtual void ShiftRight()
     {
     }
 
-    public virtual bool CanShitLeft()
+    public virtual bool CanShiftLeft()
     {
         return false;
     }

@@ -153,7 +153,7 @@ public class SHConstant {
 	/// Polling intervals, in seconds. For example, 300 is 5 minutes and 360 is 6 minutes.
 	/// </summary>
 	public const float pollSpanSend = 300f; 							//second
-	public const float pollSpanRequst = 360f; 							//second
+	public const float pollSpanRequest = 360f; 							//second
 	
 	//gold and coin
 	public const ulong defaultCoins = 1000;
@@ -168,7 +168,7 @@ public class SHConstant {
 	public const int dailySecs = 86400; 								//24 * 3600
 	
 	//dialog depth
-	public const int depthMessageDialg = 100;
+	public const int depthMessageDialog = 100;
 	public const int depthFullScreenDialog = 10;
 	
 	//NGUI screen
@@ -222,7 +222,7 @@ public class SHURL {
 	public const string URL_LIFE_REQUEST = "/friend/asklife/received/v1.0";
 	public const string URL_SEND_LIFE = "/friend/givelife/v1.0";
 	public const string URL_RECEIVE_LIFE = "/friend/givelife/list/v1.0";
-	public const string URL_ACCPET_LIFE = "/friend/givelife/accept/v1.0";
+	public const string URL_ACCEPT_LIFE = "/friend/givelife/accept/v1.0";
 	public const string URL_FB_SEND_LIFE = "/friend/fblife/v1.0";
 	public const string URL_FACEBOOK_BIND = "/friend/bind/facebook/v1.0";
 	public const string URL_IAP_VERIFY = "/goods/androidverify/v1.0";
@@ -235,7 +235,7 @@ public class SHURL {
 	public const string URL_FIELDS_COMMON = "lang={0:s}&devicetype={1:d}&userid={2:d}&sessionid={3:s}&version={4:s}";
 	public const string URL_FIELDS_LOGIN = "country={0:s}&deviceid={1:d}&mac={2:s}&nickname={3:s}";
 	public const string URL_FIELDS_UPLOAD_TOKEN = "token={0:s}&deviceid={1:s}";
-	public const string URL_FIELDS_FACEBOOK_BLIND = "facebookuid={0:s}&accesstoken={1:s}&expirationdate={2:f}&fbuids={3:s}&nickname={4:s}";
+	public const string URL_FIELDS_FACEBOOK_BIND = "facebookuid={0:s}&accesstoken={1:s}&expirationdate={2:f}&fbuids={3:s}&nickname={4:s}";
 	public const string URL_FIELDS_ASKFOR_LIFE = "fbuids={0:s}";
 	public const string URL_FIELDS_SEND_LIFE = "fuids={0:s}";
 	public const string URL_FIELDS_ACCEPT_LIFE = "fuids={0:s}";

@@ -7,11 +7,11 @@ using System.Collections;
 public class SHInstantiatePool {
 	
 	/// <summary>
-	/// Keeps pooled objects per reuse id; m_param and m_queue are parallel lists sharing one index.
+	/// Keeps pooled objects per reuse id; m_reuseIDs and m_queues are parallel lists sharing one index.
 	/// </summary>
 	private static SHInstantiatePool m_sharePool = null;
-	private System.Collections.ArrayList m_param = new System.Collections.ArrayList();	
-	private System.Collections.ArrayList m_queue = new System.Collections.ArrayList();
+	private System.Collections.ArrayList m_reuseIDs = new System.Collections.ArrayList();	
+	private System.Collections.ArrayList m_queues = new System.Collections.ArrayList();
 	
 	private SHInstantiatePool(){}
 	
@@ -26,8 +26,8 @@ public class SHInstantiatePool {
 	
 	public void PurgePool(){
 		
-		for(int i = 0; i < m_queue.Count; i ++){
-			System.Collections.ArrayList innerQueue = m_queue[i] as System.Collections.ArrayList;
+		for(int i = 0; i < m_queues.Count; i ++){
+			System.Collections.ArrayList innerQueue = m_queues[i] as System.Collections.ArrayList;
 			for(int j = 0; j < innerQueue.Count; j ++){
 				GameObject gameObj = innerQueue[j] as GameObject;			
 				if(null != gameObj){
@@ -36,23 +36,23 @@ public class SHInstantiatePool {
 			}
 		}
 		
-		m_param.Clear();
-		m_queue.Clear();
+		m_reuseIDs.Clear();
+		m_queues.Clear();
 	}
 	
 	/// <summary>
 	/// Destroys every pooled object for one id and removes that id's entry from both lists.
 	/// </summary>
-	public void ClearUp(string resuseID){
+	public void ClearUp(string reuseID){
 		
-		if(resuseID == null){
+		if(reuseID == null){
 			return;	
 		}
 		
-		int index = m_param.IndexOf(resuseID);
+		int index = m_reuseIDs.IndexOf(reuseID);
 		
 		if(index != -1){
-			System.Collections.ArrayList innerQueue = m_queue[index] as System.Collections.ArrayList;
+			System.Collections.ArrayList innerQueue = m_queues[index] as System.Collections.ArrayList;
 			for(int j = 0; j < innerQueue.Count; j ++){
 				GameObject gameObj = innerQueue[j] as GameObject;			
 				if(null != gameObj){
@@ -60,30 +60,30 @@ public class SHInstantiatePool {
 				}
 			}
 			// Both lists drop the same index so they stay aligned.
-			m_param.RemoveAt(index);
-			m_queue.RemoveAt(index);
+			m_reuseIDs.RemoveAt(index);
+			m_queues.RemoveAt(index);
 		}
 	}
 	
-	public void EnqueueGameObject(GameObject obj, string resuseID)
+	public void EnqueueGameObject(GameObject obj, string reuseID)
 	{
-		if(resuseID == null || null == obj){
+		if(reuseID == null || null == obj){
 			return;	
 		}
 		
-		int index = m_param.IndexOf(resuseID);
+		int index = m_reuseIDs.IndexOf(reuseID);
 		
-		//if there is no pool assosiated with this resuseID
+		//if there is no pool assosiated with this reuseID
 		if(index == -1){
 			// A new id is appended to both lists together to keep the indexes matched.
-			m_param.Add(resuseID);
-			System.Collections.ArrayList key = new System.Collections.ArrayList();
+			m_reuseIDs.Add(reuseID);
+			System.Collections.ArrayList newQueue = new System.Collections.ArrayList();
 			
-			key.Add(obj);
-			m_queue.Add(key);		
+			newQueue.Add(obj);
+			m_queues.Add(newQueue);		
 		}else{
 			
-			System.Collections.ArrayList innerQueue = m_queue[index] as System.Collections.ArrayList;
+			System.Collections.ArrayList innerQueue = m_queues[index] as System.Collections.ArrayList;
 			//avoid re-store. 
 			if(innerQueue.IndexOf(obj) == -1){
 				innerQueue.Add(obj);
@@ -91,15 +91,15 @@ public class SHInstantiatePool {
 		}
 	}
 	
-	public GameObject DequeueGameObject(string resuseID, string prefab)
+	public GameObject DequeueGameObject(string reuseID, string prefab)
 	{
-		if(resuseID == null || prefab == null){
+		if(reuseID == null || prefab == null){
 			return null;	
 		}
 		
-		int index = m_param.IndexOf(resuseID);
+		int index = m_reuseIDs.IndexOf(reuseID);
 		if(index != -1){
-			System.Collections.ArrayList innerQueue = m_queue[index] as System.Collections.ArrayList;
+			System.Collections.ArrayList innerQueue = m_queues[index] as System.Collections.ArrayList;
 			if(innerQueue.Count > 0){
 				//from tail to head
 				int innerIndex = innerQueue.Count - 1;

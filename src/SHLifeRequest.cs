@@ -11,7 +11,7 @@ public class SHLifeRequest : MonoBehaviour {
 
 	private bool polling = false;
 	private float timePastSend = 0.0f;
-	private float timePastRequst = 0.0f;
+	private float timePastRequest = 0.0f;
 	
 	private const float kRequestTimeout = 360.0f;
 	private const float kSendTimeout = 300.0f;
@@ -37,7 +37,7 @@ public class SHLifeRequest : MonoBehaviour {
 	public void BeginPoll() {
 		polling = true;
 		timePastSend = kSendTimeout;
-		timePastRequst = kRequestTimeout;
+		timePastRequest = kRequestTimeout;
 	}
 	
 	/// <summary>
@@ -46,7 +46,7 @@ public class SHLifeRequest : MonoBehaviour {
 	public void StopPoll() {
 		polling = false;
 		timePastSend = 0.0f;
-		timePastRequst = 0.0f;
+		timePastRequest = 0.0f;
 	}
 	
 	public void AskLives(string json) {
@@ -118,23 +118,23 @@ public class SHLifeRequest : MonoBehaviour {
 	
 	void Update () {
 		if (polling) {
-			UpdatePool();
+			UpdatePoll();
 		}
 	}
 	#endregion
 	
-	#region UpdatePool
-	void UpdatePool() {
+	#region UpdatePoll
+	void UpdatePoll() {
 		// Subtracting the period instead of resetting keeps the cadence steady when a frame
 		// overshoots, e.g. 301.2 s leaves 1.2 s toward the next 300 s check.
 		timePastSend += Time.deltaTime;
-		timePastRequst += Time.deltaTime;
+		timePastRequest += Time.deltaTime;
 		if (timePastSend >= kSendTimeout) {
 			timePastSend -= kSendTimeout;
 			SendLifeReceives();
 		}
-		if (timePastRequst >= kRequestTimeout) {
-			timePastRequst -= kRequestTimeout;
+		if (timePastRequest >= kRequestTimeout) {
+			timePastRequest -= kRequestTimeout;
 			SendLifeRequests();
 		}
 	}

@@ -18,10 +18,10 @@ public class SHLoadingBox : MonoBehaviour {
 	private static SHLoadingBox current;
 
 	/// <summary>
-	/// A timeout of 0 or less waits until DestoryLoadingBox.
+	/// A timeout of 0 or less waits until DestroyLoadingBox.
 	/// </summary>
 	public static void ShowLoadingBox(string title, string message, float timeout, SHLoadingBoxCancelled cancelled, bool cancelable) {
-		DestoryLoadingBox();
+		DestroyLoadingBox();
 		GameObject dialog = Object.Instantiate(Resources.Load(pathPrefab)) as GameObject;
 		SHLoadingBox box = dialog.GetComponent<SHLoadingBox>();
 		box.titleLabel.text = title;
@@ -34,10 +34,10 @@ public class SHLoadingBox : MonoBehaviour {
 		box.cancelButton.gameObject.SetActive(cancelable);
 		current = box;
 		// In front of any message box, which comes back when this one closes.
-		SHMessageBox.ShareQueue.InsertDialogToFront(dialog, SHConstant.depthMessageDialg + 1);
+		SHMessageBox.ShareQueue.InsertDialogToFront(dialog, SHConstant.depthMessageDialog + 1);
 	}
 
-	public static void DestoryLoadingBox() {
+	public static void DestroyLoadingBox() {
 		if (null != current) {
 			SHDialogQueue.SendDialogCloseNotification(current.gameObject);
 			current = null;
@@ -50,7 +50,7 @@ public class SHLoadingBox : MonoBehaviour {
 		}
 		pastTime += Time.deltaTime;
 		if (pastTime >= timeout) {
-			DestoryLoadingBox();
+			DestroyLoadingBox();
 			Cancelled();
 		}
 	}

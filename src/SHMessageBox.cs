@@ -40,7 +40,7 @@ public class SHMessageBox : MonoBehaviour {
 		SetupButton(box.yesButton, SHButton.Yes, buttons, callback);
 		SetupButton(box.noButton, SHButton.No, buttons, callback);
 		SetupButton(box.closeButton, SHButton.Close, buttons, callback);
-		ShareQueue.AddDialog(dialog, SHConstant.depthMessageDialg);
+		ShareQueue.AddDialog(dialog, SHConstant.depthMessageDialog);
 	}
 
 	private static void SetupButton(SHButtonClose button, SHButton value, uint buttons, SHMessageBoxDelegate callback) {

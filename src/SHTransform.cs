@@ -5,8 +5,8 @@ using UnityEngine;
 /// from a finalizer is acted on here.
 /// </summary>
 public class SHTransform : MonoBehaviour {
-	private bool m_bUnsed = false;
-	public bool Unused { get { return m_bUnsed; } set { m_bUnsed = value; } }
+	private bool m_bUnused = false;
+	public bool Unused { get { return m_bUnused; } set { m_bUnused = value; } }
 	
 	/// <summary>
 	/// FixedUpdate runs on the main thread. That makes it safe to call Destroy here for a flag set
@@ -14,7 +14,7 @@ public class SHTransform : MonoBehaviour {
 	/// </summary>
 	private void FixedUpdate()
 	{
-		if (m_bUnsed) {
+		if (m_bUnused) {
 			Destroy(this);
 		}
 	}

@@ -228,7 +228,7 @@ public class SHTransformGift : SHTransform {
 
 	IEnumerator _confirmLife(SHSendConfirmLife data)
 	{
-		string url = SHURL.URL_ROOT + SHURL.URL_ACCPET_LIFE;
+		string url = SHURL.URL_ROOT + SHURL.URL_ACCEPT_LIFE;
 		string fields = string.Format(SHURL.URL_FIELDS_ACCEPT_LIFE, 
 		                               data.friendsJson);
 		fields = fields + "&" + SHURL.commonPostFields(data);

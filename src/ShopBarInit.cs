@@ -14,10 +14,10 @@ public class ShopBarInit : MonoBehaviour {
 
     void Start () {
         if (item.valueFree > 0) {
-            ulong valuePureBase = item.value - item.valueFree;
+            ulong baseValue = item.value - item.valueFree;
 
-            ulong valueBase = (ulong)(100 * (1 + item.valueFree * 1f / valuePureBase));
-            valueLabel.text = string.Format("{0}x[FF0000]{1:D2}%[-]={2}", valuePureBase, valueBase, item.value);
+            ulong totalPercent = (ulong)(100 * (1 + item.valueFree * 1f / baseValue));
+            valueLabel.text = string.Format("{0}x[FF0000]{1:D2}%[-]={2}", baseValue, totalPercent, item.value);
         } else {
             valueLabel.text = SHFormatter.CurrencyFormat((long)item.value, maxLabelLength);
         }

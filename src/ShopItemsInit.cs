@@ -16,8 +16,8 @@ public class ShopItemsInit : MonoBehaviour {
 	    for (int ix = 0; ix < shopList.Count; ix++) {
             GameObject newBar = Instantiate(prefabBar) as GameObject;
             Transform bar = newBar.transform;
-            ShopBarInit newItem = newBar.GetComponent<ShopBarInit>();
-            newItem.item = shopList[ix];
+            ShopBarInit barInit = newBar.GetComponent<ShopBarInit>();
+            barInit.item = shopList[ix];
 
             bar.parent = cachedTrans;
             bar.localScale = Vector3.one;

@@ -18,7 +18,7 @@ public class ShopScrollView : MonoBehaviour {
         grid = itemsTrans.GetComponent<UIGrid>();
 	}
 
-    private void StretchFixedSizeChangedCallback(UIWidget wiget, Vector2 delta) {
+    private void StretchFixedSizeChangedCallback(UIWidget widget, Vector2 delta) {
         if (delta.y == 0) { return; }
 
         Vector3 localPos = itemsTrans.localPosition;

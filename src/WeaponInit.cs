@@ -13,7 +13,7 @@ public class WeaponInit : MonoBehaviour
 	public const string moneyIcon = "icon_02_1";
 
 	public static event GunEquipmentChanged gunChangedEvent;
-	public static RecommendedGun recomended;
+	public static RecommendedGun recommended;
 	
 	/// <summary>
 	/// Without the null check, raising the event with no subscribers would throw.
@@ -53,7 +53,7 @@ public class WeaponInit : MonoBehaviour
 
 	void Awake()
 	{
-		if (recomended != null && recomended.gunID == weaponID && arrowController != null) {
+		if (recommended != null && recommended.gunID == weaponID && arrowController != null) {
 			// Two weapons per page, counted within each gun type. For example, long gun 105 gives
 			// page 2 and short gun 3 gives page 1.
 			int pageIndex = Gun.gunType == GunType.Long ? (weaponID - 100) / 2 : weaponID / 2;
@@ -63,7 +63,7 @@ public class WeaponInit : MonoBehaviour
 
 	void Start ()
 	{		
-		if (recomended == null || recomended.gunID != weaponID) {
+		if (recommended == null || recommended.gunID != weaponID) {
 			Destroy(spriteAD);
 			Destroy(equipBlinkSprite);
 		}
@@ -77,8 +77,8 @@ public class WeaponInit : MonoBehaviour
 		}
 		// -1 when nothing is saved, which no gun ID matches.
 		int equippedGunID = Gun.gunType == GunType.Long ? PlayerPrefs.GetInt ("prefs_longGunID", -1) : PlayerPrefs.GetInt ("prefs_shortGunID", -1);
-		bool isEquipt = Gun.gunID == equippedGunID;
-		RefreshEquipmentState(isEquipt);
+		bool isEquipped = Gun.gunID == equippedGunID;
+		RefreshEquipmentState(isEquipped);
 		if (Gun.gunType == GunType.Long) {
 			int relativeID = weaponID - 100;
 			levelIcon.spriteName = string.Format("icon_dj_{0:D2}", (relativeID + 1));
@@ -98,11 +98,11 @@ public class WeaponInit : MonoBehaviour
 		gunChangedEvent -= GunEquipmentChangedCallback;
 	}
 
-	void RefreshEquipmentState(bool isEquipt)
+	void RefreshEquipmentState(bool isEquipped)
 	{
-		equipButton.gameObject.SetActive(!isEquipt);
-		equippedIcon.gameObject.SetActive(isEquipt);
-		if (!isEquipt && SHUtility.HasOwnTheGun(Gun.gunID)) {
+		equipButton.gameObject.SetActive(!isEquipped);
+		equippedIcon.gameObject.SetActive(isEquipped);
+		if (!isEquipped && SHUtility.HasOwnTheGun(Gun.gunID)) {
 			equipButton.normalSprite = equipButtonNormal;
 			equipButton.hoverSprite = equipButtonNormal;
 			equipButton.disabledSprite = equipButtonNormal;
@@ -117,7 +117,7 @@ public class WeaponInit : MonoBehaviour
 	{
 		// Only one gun per type is equipped, so only slots of the changed type refresh.
 		if (info.gunType != Gun.gunType) return;
-		bool isEquipt = info.gunID == Gun.gunID;
-		RefreshEquipmentState(isEquipt);
+		bool isEquipped = info.gunID == Gun.gunID;
+		RefreshEquipmentState(isEquipped);
 	}
 }

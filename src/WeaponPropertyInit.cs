@@ -55,19 +55,19 @@ public class WeaponPropertyInit : MonoBehaviour
 		UpdateLevelUI();					
 		int equippedLevel = 0;
 		int recommendLevel = 0;
-		if (WeaponInit.recomended != null && info.gunID == WeaponInit.recomended.gunID) {					
+		if (WeaponInit.recommended != null && info.gunID == WeaponInit.recommended.gunID) {					
 			switch (type) {
 				case PropertyType.force:
 					equippedLevel = info.attackLevel;
-					recommendLevel = WeaponInit.recomended.attackLevel;				
+					recommendLevel = WeaponInit.recommended.attackLevel;				
 					break;
 				case PropertyType.speed:
 					equippedLevel = info.shootCDLevel;		
-					recommendLevel = WeaponInit.recomended.shootCDLevel;				
+					recommendLevel = WeaponInit.recommended.shootCDLevel;				
 					break;
 				case PropertyType.coolling:
 					equippedLevel = info.coolSpeedLevel;	
-					recommendLevel = WeaponInit.recomended.coolSpeedLevel;				
+					recommendLevel = WeaponInit.recommended.coolSpeedLevel;				
 					break;
 			}
 		}			

@@ -17,7 +17,7 @@ public class WeatherLightning : MonoBehaviour
 	public Material skyboxMaterial;
 	public Material cloudMaterial;
 	
-	private Light light;
+	private Light sunLight;
 	private float interval;
 	private float duration;
 	private float timer;
@@ -29,7 +29,7 @@ public class WeatherLightning : MonoBehaviour
 		RenderSettings.skybox = skyboxMaterial;
 		skyboxMaterial.SetColor("_Tint", new Color(SKY_MIN, SKY_MIN, SKY_MIN, 0.5f));
 		cloudMaterial.SetColor("_TintColor", new Color(CLOUD_MIN, CLOUD_MIN, CLOUD_MIN, 0.5f));
-		light = GameObject.Find("Sun5").GetComponent<Light>();
+		sunLight = GameObject.Find("Sun5").GetComponent<Light>();
 	}
 	
 	// Update is called once per frame
@@ -49,13 +49,13 @@ public class WeatherLightning : MonoBehaviour
 				skyboxMaterial.SetColor("_Tint", new Color(skyColor, skyColor, skyColor, 0.5f));
 				float cloudColor = (timer - interval + duration) * (CLOUD_MAX - CLOUD_MIN) / duration + CLOUD_MIN;
 				cloudMaterial.SetColor("_TintColor", new Color(cloudColor, cloudColor, cloudColor, 0.5f));
-				light.intensity = (timer - interval + duration) * (LIGHT_MAX - LIGHT_MIN) / duration + LIGHT_MIN;
+				sunLight.intensity = (timer - interval + duration) * (LIGHT_MAX - LIGHT_MIN) / duration + LIGHT_MIN;
 			}
 			else
 			{
 				skyboxMaterial.SetColor("_Tint", new Color(SKY_MIN, SKY_MIN, SKY_MIN, 0.5f));
 				cloudMaterial.SetColor("_TintColor", new Color(CLOUD_MIN, CLOUD_MIN, CLOUD_MIN, 0.5f));
-				light.intensity = LIGHT_MIN;
+				sunLight.intensity = LIGHT_MIN;
 			}
 		}
 		else

@@ -224,7 +224,7 @@ public enum StrechType
     both = 2,
 }
 
-public delegate void StretchFixedSizeChanged(UIWidget wiget, Vector2 delta);
+public delegate void StretchFixedSizeChanged(UIWidget widget, Vector2 delta);
 
 public delegate void TapjoyRewardReceived(int rewards);
 
