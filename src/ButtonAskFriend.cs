@@ -43,7 +43,7 @@ public class ButtonAskFriend : MonoBehaviour {
         }
         else
         {
-            SHMessageBox.ShowMessageBox(Localization.instance.Get("Connect facebook failed!"), Localization.instance.Get("Error occurs while facebook's authorization, please retry."), Localization.instance.Get("OK"), null, null, 5);
+            SHMessageBox.ShowMessageBox(Localization.instance.Get("Connect facebook failed!"), Localization.instance.Get("Error occurs while facebook's authorization, please retry."), Localization.instance.Get("OK"), null, null, (uint)(SHButton.Yes | SHButton.Close));
         }
     }
 	

@@ -45,11 +45,11 @@ public class ButtonFacebook : MonoBehaviour {
 			// message appears.
 			Destroy (this.gameObject);
 			
-			SHMessageBox.ShowMessageBox(Localization.instance.Get("Success!"), Localization.instance.Get("Successfully connected to Facebook!"), Localization.instance.Get("OK"), null, null, 5);
+			SHMessageBox.ShowMessageBox(Localization.instance.Get("Success!"), Localization.instance.Get("Successfully connected to Facebook!"), Localization.instance.Get("OK"), null, null, (uint)(SHButton.Yes | SHButton.Close));
 		}
 		else
 		{
-			SHMessageBox.ShowMessageBox(Localization.instance.Get("Connect facebook failed!"), Localization.instance.Get("Error occurs while facebook's authorization, please retry."), Localization.instance.Get("OK"), null, null, 5);
+			SHMessageBox.ShowMessageBox(Localization.instance.Get("Connect facebook failed!"), Localization.instance.Get("Error occurs while facebook's authorization, please retry."), Localization.instance.Get("OK"), null, null, (uint)(SHButton.Yes | SHButton.Close));
 		}
 	}
 	

@@ -27,7 +27,7 @@ public class ButtonLevel : MonoBehaviour
 		{
 			SHDataShare.Instance.levelIndex = index;
 			// The gun table holds ten entries per stage, so stage 1 with index 4 reads entry 14.
-			int recommendedIndex = stageIndex * 10 + index;
+			int recommendedIndex = stageIndex * PSConstant.levelsPerStage + index;
 			if (PlayerPrefs.GetInt("kGuideWeapon") == 0)
 			{
 				SHUtility.PopWeaponDlgGuide(PSConstant.allRecommendedGuns[recommendedIndex]);
@@ -39,7 +39,7 @@ public class ButtonLevel : MonoBehaviour
 		}
 		else
 		{
-			SHMessageBox.ShowMessageBox(Localization.instance.Get("Tips"),Localization.instance.Get("Please complete the former level first."), Localization.instance.Get("OK"), null, null, 5);
+			SHMessageBox.ShowMessageBox(Localization.instance.Get("Tips"),Localization.instance.Get("Please complete the former level first."), Localization.instance.Get("OK"), null, null, (uint)(SHButton.Yes | SHButton.Close));
 		}
 	}
 }

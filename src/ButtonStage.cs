@@ -23,7 +23,7 @@ public class ButtonStage : MonoBehaviour
 		}
 		else
 		{
-			SHMessageBox.ShowMessageBox(Localization.instance.Get("Tips"), Localization.instance.Get("Please complete the former task first."), Localization.instance.Get("OK"), null, null, 5);
+			SHMessageBox.ShowMessageBox(Localization.instance.Get("Tips"), Localization.instance.Get("Please complete the former task first."), Localization.instance.Get("OK"), null, null, (uint)(SHButton.Yes | SHButton.Close));
 		}
     }
 }

@@ -49,9 +49,9 @@ public class EnemySpawn : MonoBehaviour {
 						// Random waves spawn one by one while fewer than 20 enemies exist; other
 						// formations wait until the whole remaining list fits under 20, so a
 						// formation arrives intact.
-						canSpawn = enemyNumber<20;
+						canSpawn = enemyNumber<PSConstant.screenMaxEnemies;
 					}
-					else if(enemyNumber + waveAppearInfo.Count<=20)
+					else if(enemyNumber + waveAppearInfo.Count<=PSConstant.screenMaxEnemies)
 					{
 						canSpawn = true;
 					}
@@ -67,7 +67,7 @@ public class EnemySpawn : MonoBehaviour {
 						enemy.transform.localPosition = waveAppearInfo[waveEnemyNO].appearPos;
 						if(ed.pathType == PathType.I)
 						{
-							enemy.transform.localPosition = new Vector3(enemy.transform.localPosition.x, -9.0f, enemy.transform.localPosition.z);
+							enemy.transform.localPosition = new Vector3(enemy.transform.localPosition.x, PSConstant.enemyShipY, enemy.transform.localPosition.z);
 						}
 						
 						enemy.transform.localScale = Vector3.one;

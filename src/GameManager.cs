@@ -98,7 +98,7 @@ public class GameManager : MonoBehaviour
 		playerCS = playerReal.GetComponent<Player>();
 		playerReal.GetComponent<PerlinNoise>().speed = levelInfo.perlinSpeed;
 		//对外露武器的丰满：震动幅度的调整。策略：限制最大抖动范围，保持相机平稳，会让人感觉船震动很慢但幅度很大
-		playerReal.GetComponent<PerlinNoise>().range = Mathf.Clamp(levelInfo.perlinRange, 0f, 15f);
+		playerReal.GetComponent<PerlinNoise>().range = Mathf.Clamp(levelInfo.perlinRange, 0f, PSConstant.maxPerlinRange);
 		
 		// Level 0 is the tutorial. It replaces the mission text and runs the guideStep sequence in
 		// Update.
@@ -113,8 +113,8 @@ public class GameManager : MonoBehaviour
 		//关卡
 		UILabel title = GameObject.Find("MissionTitle").GetComponent<UILabel>();
 		// Level ids are 0-based with ten per stage, so curLevelID 13 is shown as "2-4".
-		int stageId = curLevelID / 10 + 1;
-		int levelId = curLevelID % 10 + 1;
+		int stageId = curLevelID / PSConstant.levelsPerStage + 1;
+		int levelId = curLevelID % PSConstant.levelsPerStage + 1;
 		title.text = Localization.instance.Get("Mission") + " " + stageId + "-" + levelId;
 		//任务
 		UILabel content = GameObject.Find("MissionContent").GetComponent<UILabel>();
@@ -647,16 +647,16 @@ public class GameManager : MonoBehaviour
 			// There are 40 levels (ids 0 to 39). The last level unlocks nothing.
 			if(unlockIndex < 40)
 			{
-				int stageIdTmp = unlockIndex / 10;
-				int levelIdTmp = unlockIndex % 10;
+				int stageIdTmp = unlockIndex / PSConstant.levelsPerStage;
+				int levelIdTmp = unlockIndex % PSConstant.levelsPerStage;
 				SHUtility.unlockLevel(stageIdTmp,levelIdTmp);
 			}
 			
 			// A first clear pays 30 coins per level id and a repeat pays 10. For level 12 that is
 			// 360 or 120, and level 0 pays nothing.
 			int earnCoin = curLevelID * 30;
-			int stageId = curLevelID / 10;
-			int levelId = curLevelID % 10;
+			int stageId = curLevelID / PSConstant.levelsPerStage;
+			int levelId = curLevelID % PSConstant.levelsPerStage;
 			//如果当前关卡首次通关，则提供通关奖，否则表示反复刷关，则提供低强度的刷关奖
 			if(!SHUtility.isLevelPassed(stageId,levelId))
 			{
@@ -781,10 +781,10 @@ public class GameManager : MonoBehaviour
 	private void askRevive(SHButton button)
 	{
 		// A revive costs 8 gems. With too few gems, Yes is treated the same as declining.
-		if(button == SHButton.Yes && SHDataShare.Instance.rcvLogin.game.Gems >= 8)
+		if(button == SHButton.Yes && SHDataShare.Instance.rcvLogin.game.Gems >= PSConstant.reviveNeedGems)
 		{
 			//预先扣除
-			SHDataShare.Instance.rcvLogin.game.Gems -= 8;
+			SHDataShare.Instance.rcvLogin.game.Gems -= PSConstant.reviveNeedGems;
 			SHDataShare.Instance.SaveGame();
 			
 			playerCS.life = playerCS.maxLife;
@@ -836,8 +836,8 @@ public class GameManager : MonoBehaviour
 			// With no next level, isLevelUnlocked stays false and the dialog offers only a retry.
 			if(unlockIndex < 40)
 			{
-				int stageIdTmp = unlockIndex / 10;
-				int levelIdTmp = unlockIndex % 10;
+				int stageIdTmp = unlockIndex / PSConstant.levelsPerStage;
+				int levelIdTmp = unlockIndex % PSConstant.levelsPerStage;
 				
 				isLevelUnlocked = SHUtility.isLevelUnlocked(stageIdTmp,levelIdTmp);
 			}
@@ -863,8 +863,8 @@ public class GameManager : MonoBehaviour
 			//如果胜利并下一关，则更新下一关的值
 			if(unlockIndex < 40)
 			{
-				SHDataShare.Instance.stageIndex = unlockIndex / 10;
-				SHDataShare.Instance.levelIndex = unlockIndex % 10;
+				SHDataShare.Instance.stageIndex = unlockIndex / PSConstant.levelsPerStage;
+				SHDataShare.Instance.levelIndex = unlockIndex % PSConstant.levelsPerStage;
 			}
 		}
 		//不显示武器信息而直接切换到武器详情

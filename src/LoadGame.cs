@@ -15,7 +15,7 @@ public class LoadGame : MonoBehaviour
         SHLifeRequest.Instance.enabled = false;
 
         // Ten levels per stage, e.g. stage 2, level 3 gives 23.
-        GameManager.curLevelID = SHDataShare.Instance.stageIndex*10+SHDataShare.Instance.levelIndex;
+        GameManager.curLevelID = SHDataShare.Instance.stageIndex*PSConstant.levelsPerStage+SHDataShare.Instance.levelIndex;
         
         levelName = "Weather" + PSConstant.allLevelsGID[GameManager.curLevelID];
 

@@ -49,7 +49,7 @@ public class LobbyInit : MonoBehaviour
         int stage = SHDataShare.Instance.stageIndex;
         int level = SHDataShare.Instance.levelIndex;
         // Same ten-per-stage index as in LoadGame.
-        int index = stage * 10 + level;
+        int index = stage * PSConstant.levelsPerStage + level;
         SHUtility.PopSelectLevelDlg();
         SHUtility.PopWeaponDlg(PSConstant.allRecommendedGuns[index]);
         SHDataShare.Instance.shouldPopWeapon = false;
@@ -103,7 +103,7 @@ public class LobbyInit : MonoBehaviour
         int lastTime = PlayerPrefs.GetInt("kDailySent");
         int unixTime = (int)SHUtility.ConvertToUnixTimestamp(DateTime.Now);
 
-        if (unixTime - lastTime >= 24 * 60 * 60 && unixTime - lastDailyPopTime >= 24 * 60 * 60)
+        if (unixTime - lastTime >= SHConstant.dailySecs && unixTime - lastDailyPopTime >= SHConstant.dailySecs)
         {
             SHUserGame[] friends = SHFacebook.Instance.GetUsers();
             if (null != friends)

@@ -36,7 +36,7 @@ public class PlayerRepair : MonoBehaviour {
 			
 			//라이프 값을 수리 비율 만큼 올려준다
 			GameManager.Instance.playerCS.life += 
-					GameManager.Instance.playerCS.maxLife*0.5f;
+					GameManager.Instance.playerCS.maxLife*PSConstant.repairAddRatio;
 			if(GameManager.Instance.playerCS.life > GameManager.Instance.playerCS.maxLife)
 			{
 				GameManager.Instance.playerCS.life = GameManager.Instance.playerCS.maxLife;

@@ -78,8 +78,8 @@ public class PlayerShoot : MonoBehaviour {
 		oriIntensity = playerLight.intensity;
 		
 		//안드로이드 우측상단 바 피하기
-		float m_ratio_width = (float)Screen.width/960;
-		float m_ratio_height = (float)Screen.height/640;
+		float m_ratio_width = Screen.width/SHConstant.designWidth;
+		float m_ratio_height = Screen.height/SHConstant.designHeight;
 		
 		Transform m_root = GameObject.FindGameObjectWithTag("UIRoot").transform;
 		Transform m_cb_tm = GameObject.Find("ChangeButton").transform;
@@ -128,7 +128,7 @@ public class PlayerShoot : MonoBehaviour {
 			}
 	
 			//최대치를 넘어서면 쿨 과열
-			if(curCool+bulletHot > 100)
+			if(curCool+bulletHot > PSConstant.coolMax)
 			{
 				coolOK = false;
 			}
@@ -214,7 +214,7 @@ public class PlayerShoot : MonoBehaviour {
 				}
 				
 				// The heat bar reads heat as a fraction of 100.
-				coolProgress.fillAmount = curCool/100;
+				coolProgress.fillAmount = curCool/PSConstant.coolMax;
 			}
 		}
 		else

@@ -25,7 +25,7 @@ public class ReviveButtonOK : MonoBehaviour
             okButton = GetComponent<SHButtonClose>();
         }
         // At 8 or more gems the close button is active and this script disables itself.
-        okButton.enabled = SHDataShare.Instance.rcvLogin.game.Gems >= 8;
+        okButton.enabled = SHDataShare.Instance.rcvLogin.game.Gems >= PSConstant.reviveNeedGems;
         if ( okButton.enabled )
         {
             enabled = false;
@@ -36,11 +36,11 @@ public class ReviveButtonOK : MonoBehaviour
     {
         if (!enabled) return;
 
-        if (SHDataShare.Instance.rcvLogin.game.Gems < 8)
+        if (SHDataShare.Instance.rcvLogin.game.Gems < PSConstant.reviveNeedGems)
         {
             ShopScrollView.type = PSPriceType.Gold;
             GameObject go = Instantiate(Resources.Load("Prefabs/UI/Shop")) as GameObject;
-            SHMessageBox.ShareQueue.InsertDialogToFront(go, 10);
+            SHMessageBox.ShareQueue.InsertDialogToFront(go, SHConstant.depthFullScreenDialog);
         }
     }
 }

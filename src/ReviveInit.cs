@@ -16,6 +16,6 @@ public class ReviveInit : MonoBehaviour
         okButton.callback += callback;
         cancelButton.callback += callback;
 
-        countLabel.text = string.Format("x{0}", 8ul);
+        countLabel.text = string.Format("x{0}", PSConstant.reviveNeedGems);
     }
 }

@@ -88,7 +88,7 @@ public class RotateBarrels : MonoBehaviour {
 								// A drag scaled to 640 pixels of height feels the same on any
 								// screen size. Dragging up lowers the angle.
 								vRotation -= vRotationSpeed * Input.GetTouch(i).deltaPosition.y *
-									640 / Screen.height;
+									SHConstant.designHeight / Screen.height;
 								vRotation = clampRotation();
 	
 								m_transform.localRotation = Quaternion.Euler(vRotation, 0, 0);

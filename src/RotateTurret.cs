@@ -76,7 +76,7 @@ public class RotateTurret : MonoBehaviour {
 								// Movement is scaled to 960 pixels of width. Left and right
 								// turning has no limit.
 								hRotation = hRotationSpeed * Input.GetTouch(i).deltaPosition.x *
-									960/Screen.width;
+									SHConstant.designWidth/Screen.width;
 								
 								m_transform.Rotate(0, hRotation, 0);
 							}

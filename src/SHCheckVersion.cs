@@ -33,10 +33,10 @@ public class SHCheckVersion : MonoBehaviour {
 			if(result.version != null && result.version.bNeedUpdate){
 				if(result.version.bForceUpdate){
 					SHMessageBox.ShowMessageBox(Localization.instance.Get("Update"), Localization.instance.Get("The new version is released, please update!"),
-						Localization.instance.Get("OK"), null, ForceUpdateAppCallBack, 4);		
+						Localization.instance.Get("OK"), null, ForceUpdateAppCallBack, (uint)SHButton.Yes);		
 				}else{
 					SHMessageBox.ShowMessageBox(Localization.instance.Get("Update"), Localization.instance.Get("The new version is released, please update!"),
-						Localization.instance.Get("OK"), Localization.instance.Get("Cancel"), UpdateAppCallBack, 6);					
+						Localization.instance.Get("OK"), Localization.instance.Get("Cancel"), UpdateAppCallBack, (uint)(SHButton.Yes | SHButton.No));					
 				}
 			}
 		}
@@ -57,6 +57,6 @@ public class SHCheckVersion : MonoBehaviour {
 		// it.
 		Application.OpenURL(SHDataShare.Instance.rcvLogin.version.downloadURL);
 		SHMessageBox.ShowMessageBox(Localization.instance.Get("Update"), Localization.instance.Get("The new version is released, please update!"),
-					Localization.instance.Get("OK"), null, ForceUpdateAppCallBack, 4);
+					Localization.instance.Get("OK"), null, ForceUpdateAppCallBack, (uint)SHButton.Yes);
 	}
 }

@@ -13,8 +13,8 @@ public class SHLifeRequest : MonoBehaviour {
 	private float timePastSend = 0.0f;
 	private float timePastRequest = 0.0f;
 	
-	private const float kRequestTimeout = 360.0f;
-	private const float kSendTimeout = 300.0f;
+	private const float kRequestTimeout = SHConstant.pollSpanRequest;
+	private const float kSendTimeout = SHConstant.pollSpanSend;
 
 	private SHLifeRequest() {}
 	

@@ -56,7 +56,7 @@ public class WeaponInit : MonoBehaviour
 		if (recommended != null && recommended.gunID == weaponID && arrowController != null) {
 			// Two weapons per page, counted within each gun type. For example, long gun 105 gives
 			// page 2 and short gun 3 gives page 1.
-			int pageIndex = Gun.gunType == GunType.Long ? (weaponID - 100) / 2 : weaponID / 2;
+			int pageIndex = Gun.gunType == GunType.Long ? (weaponID - PSConstant.longGunStartID) / 2 : weaponID / 2;
 			arrowController.gotoPage = pageIndex;
 		}
 	}
@@ -80,7 +80,7 @@ public class WeaponInit : MonoBehaviour
 		bool isEquipped = Gun.gunID == equippedGunID;
 		RefreshEquipmentState(isEquipped);
 		if (Gun.gunType == GunType.Long) {
-			int relativeID = weaponID - 100;
+			int relativeID = weaponID - PSConstant.longGunStartID;
 			levelIcon.spriteName = string.Format("icon_dj_{0:D2}", (relativeID + 1));
 			weaponNameLabel.text = Localization.instance.Get(PSConstant.longGunName[relativeID]);
 		}
