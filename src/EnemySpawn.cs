@@ -144,7 +144,7 @@ public class EnemySpawn : MonoBehaviour {
 		float		lowStartY			= Random.Range(minY, minY+(maxY-minY)*0.1f);
 		float		highStartY			= Random.Range(minY+(maxY-minY)*0.9f, maxY);
 		float		Range_dy			= Random.Range(15.0f, 18.0f);
-		bool		climbs				= (Random.value>0.5f)?true:false;
+		bool		climbs				= Random.value>0.5f;
 		float		randY				= randomY();
 		float		Range_r				= RadarRadius*Random.Range(0.9f, 1.0f);
 		float		Range_da			= Random.Range(18.0f, 24.0f)*Mathf.Deg2Rad;

@@ -54,8 +54,7 @@ public class FBMessage : MonoBehaviour
 		
 		for (int index = 0; index < number; ++index)
 		{
-			object cell = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/UI/MissileCell"));
-			GameObject cellGameObject = cell as GameObject;
+			GameObject cellGameObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/UI/MissileCell")) as GameObject;
 			
 			FBMessageCell cellScript = cellGameObject.GetComponent<FBMessageCell>();
 
@@ -117,7 +116,6 @@ public class FBMessage : MonoBehaviour
 
 	void OnDestroy()
 	{
-		DownloadManager dm = DownloadManager.instance;
-		dm.Dispose();
+		DownloadManager.instance.Dispose();
 	}
 }

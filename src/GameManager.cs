@@ -203,22 +203,18 @@ public class GameManager : MonoBehaviour
 		//雷达指针随当前转台朝向旋转，换枪时不转动
 		if(!isChangingGun)
 		{
-			float v;
+			float needleAngle;
 			if(playerCS.isCurLong)
 			{
-				Vector3 s = turretLong.localEulerAngles;
-				v = -s.y;
+				needleAngle = -turretLong.localEulerAngles.y;
 			}
 			else
 			{
-				Vector3 s = turretShort.localEulerAngles;
-				v = -s.y;
+				needleAngle = -turretShort.localEulerAngles.y;
 			}
-			float rotAngle2 = v;
-			
 			// The needle takes the negated turret yaw. It is left frozen while isChangingGun is
 			// set.
-			radarFgRight.localEulerAngles = radarFgLeft.localEulerAngles = new Vector3(0, 0, rotAngle2);
+			radarFgRight.localEulerAngles = radarFgLeft.localEulerAngles = new Vector3(0, 0, needleAngle);
 		}
 		
 		//在雷达上绘制敌人标记点

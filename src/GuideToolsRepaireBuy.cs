@@ -35,7 +35,7 @@ public class GuideToolsRepaireBuy : MonoBehaviour
 
 
         // Nothing happens when coins are short; the step stays at BuyReapire.
-        if (SHDataShare.Instance.rcvLogin.game.Coins >= (UInt64)(long)(SHDataShare.Instance.repair.price))
+        if (SHDataShare.Instance.rcvLogin.game.Coins >= (UInt64)SHDataShare.Instance.repair.price)
         {
             SHDataShare.Instance.rcvLogin.game.Repairs++;
             SHDataShare.Instance.rcvLogin.game.Coins -= (UInt64)SHDataShare.Instance.repair.price;

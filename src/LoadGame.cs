@@ -24,7 +24,6 @@ public class LoadGame : MonoBehaviour
     
     IEnumerator StartLoadGame()
     {        
-        AsyncOperation asyncOp = Application.LoadLevelAsync(levelName);
-        yield return asyncOp;
+        yield return Application.LoadLevelAsync(levelName);
     }
 }

@@ -15,7 +15,6 @@ public class LoadLobby : MonoBehaviour
 
     IEnumerator StartLoadLobby()
     {
-        AsyncOperation asyncOp = Application.LoadLevelAsync("Stage");
-        yield return asyncOp;
+        yield return Application.LoadLevelAsync("Stage");
     }
 }

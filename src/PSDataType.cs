@@ -414,8 +414,7 @@ public class PSJsonParser
 			return ">>> ERROR: File does not exist"; 
 		}
 		
-		System.IO.StreamReader str = null;
-		str = System.IO.File.OpenText(dataPath+"//"+filename);
+		System.IO.StreamReader str = System.IO.File.OpenText(dataPath+"//"+filename);
 		string fileStr = str.ReadToEnd();
 		
 		str.Close();

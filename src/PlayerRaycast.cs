@@ -16,9 +16,7 @@ public class PlayerRaycast : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		RaycastHit hit;
-		bool found = Physics.Raycast(m_transform.position, m_transform.TransformDirection(Vector3.forward), out hit);
-		
-		if (found) {
+		if (Physics.Raycast(m_transform.position, m_transform.TransformDirection(Vector3.forward), out hit)) {
 			Debug.DrawRay(m_transform.position, m_transform.TransformDirection(Vector3.forward) * hit.distance, Color.red);
 		}
 		else

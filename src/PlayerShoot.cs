@@ -174,9 +174,7 @@ public class PlayerShoot : MonoBehaviour {
 						// outside the gun-change button.
 						if (Input.GetTouch(i).position.x > (Screen.width / 2)) {
 							if (Input.GetTouch(i).position.y < (Screen.height / 2)) {
-								Rect m_hitRect = changeButtonRect;
-								
-								if(!m_hitRect.Contains(Input.GetTouch(i).position))
+								if(!changeButtonRect.Contains(Input.GetTouch(i).position))
 								{
 									isShoot = true;
 									fingerID = Input.GetTouch(i).fingerId;

@@ -42,8 +42,7 @@ public class SHTransformShop : SHTransform
 			if (verifyData != null) {
                 // On a failed login the caller still gets exactly one callback, with an empty
                 // result instead of a server reply.
-                SHRcvIapVerify rcv = new SHRcvIapVerify();
-                verifyDelegate(null, rcv);
+                verifyDelegate(null, new SHRcvIapVerify());
 				verifyDelegate = null;
 			}
 		}

@@ -52,7 +52,6 @@ public class ToolArmor : MonoBehaviour {
         double cost = NextLevelCost();
         uint maxLevel = (uint) SHDataShare.Instance.armor.levels.Count;
         uint level = SHDataShare.Instance.rcvLogin.game.LevelArmor;
-        bool isEnable = (level + 1 < maxLevel && SHDataShare.Instance.rcvLogin.game.Gems >= cost);
-        upgradeButton.isEnabled = isEnable;
+        upgradeButton.isEnabled = (level + 1 < maxLevel && SHDataShare.Instance.rcvLogin.game.Gems >= cost);
     }
 }

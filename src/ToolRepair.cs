@@ -55,10 +55,8 @@ public class ToolRepair : MonoBehaviour {
 
     private void UpdateButtonState() {
         double cost = NextLevelCost();
-        uint level = (uint)SHDataShare.Instance.rcvLogin.game.LevelRepairSlots;
+        uint level = SHDataShare.Instance.rcvLogin.game.LevelRepairSlots;
         List<ValuePrice> slots = SHDataShare.Instance.repair.slots;
-        bool isEnable = level + 1 < (uint)slots.Count && SHDataShare.Instance.rcvLogin.game.Coins >= cost;
-
-        upgradeButton.isEnabled = isEnable;
+        upgradeButton.isEnabled = level + 1 < (uint)slots.Count && SHDataShare.Instance.rcvLogin.game.Coins >= cost;
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ToolsRepairBuy : MonoBehaviour {
     private void OnClick() {
-        if (SHDataShare.Instance.rcvLogin.game.Coins >= (ulong)(long)SHDataShare.Instance.repair.price) {
+        if (SHDataShare.Instance.rcvLogin.game.Coins >= (ulong)SHDataShare.Instance.repair.price) {
             SHDataShare.Instance.rcvLogin.game.Repairs++;
             SHDataShare.Instance.rcvLogin.game.Coins -= (ulong)SHDataShare.Instance.repair.price;
             SHDataShare.Instance.SaveGame();
