@@ -15,10 +15,6 @@ public class SHTransformShop : SHTransform
 	private SHSendIapVerify verifyData;
     private verifyDidFinish verifyDelegate;
 
-    public SHTransformShop() : base()
-    {
-    }
-
 	/// MonoBehaviour Functions -------------->>
 
     private void OnDestroy()

@@ -17,10 +17,6 @@ public class SHTransformUpload : SHTransform
     public uploadTokenDidFinish uploadTokenDelegate;
     public bindFacebookDidFinish bindFacebookDelegate;
 
-    public SHTransformUpload() : base()
-    {
-    }
-
 	/// MonoBehaviour Functions -------------->>
 
     private void OnDestroy()

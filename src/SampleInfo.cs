@@ -1,8 +1,6 @@
 using UnityEngine;
 using LitJson;
 
-internal class EmptyMarker {}
-
 public class SampleInfo : MonoBehaviour
 {
     /// <summary>
