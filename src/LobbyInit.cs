@@ -39,9 +39,14 @@ public class LobbyInit : MonoBehaviour
 
     void LifeRequestsArrivedCallback()
     {
-        // Arriving requests are handled only after the first check has run, from the ask check on, once the chain has
-        // passed its ask and send checks (while their dialog is open, closing it goes on to the rest).
-        if (isChecked && FBMessageType.sendFB == type) { type = FBMessageType.ask; CheckMsgData(); }
+        // Arriving requests are handled only after the first check has run. Once the chain has
+        // passed its ask and send checks, it restarts from the ask check; while it is still
+        // running, closing its open dialog goes on to the rest.
+        if (isChecked && FBMessageType.sendFB == type)
+        {
+            type = FBMessageType.ask;
+            CheckMsgData();
+        }
     }
 
     void PopNextLevel()

@@ -10,10 +10,10 @@ public class PlaneFlying : MonoBehaviour
     public float position = 20.0f;
     public float rotationDuration = 3.0f;
     public float positionDuration = 3.0f;
-    private float toRoation;
+    private float toRotation;
     private float toPosition;
-    private float rotationFlag = 1;
-    private float positionFlag = 1;
+    private float rotationDirection = 1;
+    private float positionDirection = 1;
     private float rotationPerSec;
     private float positionPerSec;
     private Transform cachedTrans;
@@ -22,7 +22,7 @@ public class PlaneFlying : MonoBehaviour
     void Start()
     {
         cachedTrans = transform;
-        toRoation = rotation;
+        toRotation = rotation;
         toPosition = position;
         // With the defaults, 2 degrees over 3 seconds is about 0.67 degrees per second.
         rotationPerSec = rotation / rotationDuration;
@@ -39,33 +39,33 @@ public class PlaneFlying : MonoBehaviour
         // reads as -1.
         float curRotation = (localRotation.z <= rotation ? localRotation.z : localRotation.z - 360);
 
-        if ((rotationFlag > 0 && curRotation < rotation) ||
-            (rotationFlag < 0 && curRotation > -rotation))
+        if ((rotationDirection > 0 && curRotation < rotation) ||
+            (rotationDirection < 0 && curRotation > -rotation))
         {
-            curRotation += Time.deltaTime * rotationPerSec * rotationFlag;
+            curRotation += Time.deltaTime * rotationPerSec * rotationDirection;
 
             // Only the upper limit is clamped; the lower end turns at the next frame's range test.
             if (curRotation > rotation)
             {
                 curRotation = rotation;
-                rotationFlag = rotationFlag * -1;
+                rotationDirection = rotationDirection * -1;
             }
         }
         else
         {
-            rotationFlag = rotationFlag * -1;
+            rotationDirection = rotationDirection * -1;
         }
         localRotation.z = curRotation;
         cachedTrans.localEulerAngles = localRotation;
 
-        if ((positionFlag > 0 && localPosition.y < position) ||
-            (positionFlag < 0 && localPosition.y > -position))
+        if ((positionDirection > 0 && localPosition.y < position) ||
+            (positionDirection < 0 && localPosition.y > -position))
         {
-            localPosition.y += Time.deltaTime * positionPerSec * positionFlag;
+            localPosition.y += Time.deltaTime * positionPerSec * positionDirection;
         }
         else
         {
-            positionFlag = positionFlag * -1;
+            positionDirection = positionDirection * -1;
         }
         cachedTrans.localPosition = localPosition;
     }

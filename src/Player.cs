@@ -2,7 +2,7 @@ using UnityEngine;
 using LitJson;
 
 /// <summary>
-/// Holds the tank's health and which gun set is active, and builds both guns from saved choices and
+/// Holds the ship's health and which gun set is active, and builds both guns from saved choices and
 /// upgrade levels.
 /// </summary>
 public class Player : MonoBehaviour {

@@ -87,7 +87,7 @@ public class SHDialogQueue
 	}
 	
 	/// <summary>
-	/// Insert the dialog to font.
+	/// Insert the dialog to front.
 	/// </summary>
 	/// <param name='dialog'>
 	/// UIComponent

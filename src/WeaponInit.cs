@@ -54,7 +54,7 @@ public class WeaponInit : MonoBehaviour
 	void Awake()
 	{
 		if (recommended != null && recommended.gunID == weaponID && arrowController != null) {
-			// Two weapons per page, counted within each gun type. For example, long gun 105 gives
+			// Two weapons per page, counted within each gun type. For example, long gun 104 gives
 			// page 2 and short gun 3 gives page 1.
 			int pageIndex = Gun.gunType == GunType.Long ? (weaponID - PSConstant.longGunStartID) / 2 : weaponID / 2;
 			arrowController.gotoPage = pageIndex;
