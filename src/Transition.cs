@@ -47,7 +47,6 @@ public class Transition : MonoBehaviour {
 			// The end callback runs at most once.
 			if(timer >= halfTime*2 && !endCalled && endCallback != null)
 			{
-				sprite.color = new Color(1,1,1,0);
 				endCalled = true;
 				endCallback();
 			}
